@@ -57,7 +57,7 @@ namespace Pelriren.Normalizer.Editor
                 var normalizerFileName = dgvFiles.Rows[e.RowIndex].Cells[0].Value.ToString();
                 // Left empty when no data path is set, and MainForm then gets an empty path for
                 // GetDataFromFile.
-                var normalizerFilePathAndName = !string.IsNullOrEmpty(_dataPath) ? _dataPath + "\\" + dgvFiles.Rows[e.RowIndex].Cells[0].Value : string.Empty;
+                var normalizerFilePathAndName = !string.IsNullOrEmpty(_dataPath) ? Path.Combine(_dataPath, dgvFiles.Rows[e.RowIndex].Cells[0].Value.ToString()) : string.Empty;
                 _form.NormalizerFileName = normalizerFileName;
                 _form.NormalizerFilePathAndName = normalizerFilePathAndName;
                 _form.EnableControls();

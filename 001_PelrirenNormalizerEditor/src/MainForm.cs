@@ -154,7 +154,7 @@ public partial class MainForm : Form
         // leaves the grid as it was.
         if (!File.Exists(NormalizerFilePathAndName))
         {
-            filePath = Path.Combine(Application.StartupPath, _defaultDataDirectory) + @"\" + Path.GetFileName(filePath);
+            filePath = Path.Combine(Application.StartupPath, _defaultDataDirectory, Path.GetFileName(filePath));
 
             if (!File.Exists(filePath))
             {
@@ -301,6 +301,11 @@ public partial class MainForm : Form
     {
         try
         {
+            if (!Directory.Exists(zipDirectory))
+            {
+                Directory.CreateDirectory(zipDirectory);
+            }
+
             SaveTo(normalizerFilePathAndName);
 
             // The existing archive is deleted first because ZipFile.CreateFromDirectory throws
@@ -308,11 +313,6 @@ public partial class MainForm : Form
             if (File.Exists(zipFileName))
             {
                 File.Delete(zipFileName);
-            }
-
-            if (!Directory.Exists(zipDirectory))
-            {
-                Directory.CreateDirectory(zipDirectory);
             }
 
             // With includeBaseDirectory false, entries are stored relative to zipDirectory and
@@ -331,7 +331,7 @@ public partial class MainForm : Form
     /// otherwise. Validation runs before the file is created, so a blank term aborts the save
     /// without touching the existing file.
     /// </summary>
-    private void SaveTo(string normalizerFilePathAndName)
+    public void SaveTo(string normalizerFilePathAndName)
     {
         var isStrip = NormalizerFileName.Contains("STRIP");
         var lineFormat = !isStrip ? "{0}\t{1}" : "{0}";

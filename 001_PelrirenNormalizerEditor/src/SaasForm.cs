@@ -27,7 +27,7 @@ namespace Pelriren.Normalizer.Editor
 		/// </summary>
 		readonly string NA_ProductionEndPoint = System.Configuration.ConfigurationManager.AppSettings[@"ParsingService.Urls"] != null ? System.Configuration.ConfigurationManager.AppSettings[@"ParsingService.Urls"].Split(';')[0] : @"https://services.docservice.example/ParsingService.asmx";
 		readonly string EU_ProductionEndPoint = System.Configuration.ConfigurationManager.AppSettings[@"ParsingService.Urls"] != null ? System.Configuration.ConfigurationManager.AppSettings[@"ParsingService.Urls"].Split(';')[1] : @"https://eu-services.docservice.example/ParsingService.asmx";
-		readonly string normalizersFolder = @"Pelriren.Normalizer.Editor.Data\SaaS";
+		internal readonly string normalizersFolder = Path.Combine(@"Pelriren.Normalizer.Editor.Data", @"SaaS");
 
 		private static readonly Settings settings = new Settings();
 		private readonly MainForm mainForm = Application.OpenForms[@"MainForm"] as MainForm;
@@ -186,7 +186,7 @@ namespace Pelriren.Normalizer.Editor
 
 				// This is a relative path, so it resolves against the process working directory,
 				// for example Data\SaaS\Cities.en-US.zip.
-				string zipFile = normalizersFolder + @"\" + normalizerName + @"." + cultureId + @".zip";
+				string zipFile = Path.Combine(normalizersFolder, normalizerName + @"." + cultureId + @".zip");
 				string normalizerFileName = mainForm.NormalizerFileName;
 
 				SetNormalizerData(normalizerName, cultureId, zipFile, normalizerFileName, true);
@@ -357,8 +357,8 @@ namespace Pelriren.Normalizer.Editor
 					normalizerFileName = mainForm.NormalizerFileName;
 				}
 
-				string folderFileName = normalizersFolder + @"\" + listName + "." + culture;
-				normalizerFileName = Path.Combine(Application.StartupPath + "\\" + folderFileName, normalizerFileName);
+				string folderFileName = Path.Combine(normalizersFolder, listName + "." + culture);
+				normalizerFileName = Path.Combine(Application.StartupPath, folderFileName, normalizerFileName);
 				mainForm.NormalizerFilePathAndName = normalizerFileName;
 				mainForm.SaveTo(normalizerFileName, folderFileName, zipFileName);
 
@@ -441,7 +441,7 @@ namespace Pelriren.Normalizer.Editor
 				// A successful reply with no bytes opens nothing and shows no message.
 				if (getDataResult.ContentBytes != null && getDataResult.ContentBytes.Length != 0)
 				{
-					string folderFileName = normalizersFolder + @"\" + normalizerName + @"." + cultureId;
+					string folderFileName = Path.Combine(normalizersFolder, normalizerName + @"." + cultureId);
 					string zipFile = folderFileName + @".zip";
 					string folderPath = Path.Combine(Application.StartupPath, folderFileName);
 
