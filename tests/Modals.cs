@@ -55,8 +55,27 @@ namespace Pelriren.Tests
                 }
 
                 var answer = _answers.Count > 0 ? _answers.Dequeue() : (text != null ? DialogResult.OK : DialogResult.Cancel);
-                // Posted, so that a dialog the answer opens runs outside this tick.
-                form.BeginInvoke(answer is Action<Form> act ? (Action)(() => act(form)) : () => form.DialogResult = (DialogResult)answer);
+                // Posted, so that a dialog the answer opens runs outside this tick. An answer that
+                // fails closes the window and leaves its error among the messages.
+                form.BeginInvoke((Action)(() =>
+                {
+                    try
+                    {
+                        if (answer is Action<Form> act)
+                        {
+                            act(form);
+                        }
+                        else
+                        {
+                            form.DialogResult = (DialogResult)answer;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Messages.Add("Answer failed: " + ex);
+                        form.DialogResult = DialogResult.Cancel;
+                    }
+                }));
             }
         }
 

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
 using Pelriren.Normalizer.Editor;
@@ -21,15 +19,16 @@ namespace Pelriren.Tests
 
         public void Dispose()
         {
-            _modals.Dispose();
             foreach (var form in Application.OpenForms.Cast<Form>().ToList())
             {
                 if (form is MainForm main)
                 {
                     main.Dirty = false;
                 }
+                form.Close();
                 form.Dispose();
             }
+            _modals.Dispose();
         }
 
         /// <summary>
@@ -49,32 +48,13 @@ namespace Pelriren.Tests
             var path = Path.Combine(_folder, fileName);
             if (protect)
             {
-                WriteProtected(path, text);
+                TestData.WriteProtected(path, "DNFX1", "PLACEHOLDERKEYAAAAAAAA==", "PLACEHOLDERIVAAAAAAAAA==", text);
             }
             else
             {
                 File.WriteAllText(path, text);
             }
             return path;
-        }
-
-        /// <summary>
-        /// Writes a list in the protected DNFX1 form: the header, then the gzip-compressed text
-        /// encrypted with the editor's key.
-        /// </summary>
-        internal static void WriteProtected(string path, string text)
-        {
-            using (var file = File.Create(path))
-            {
-                file.Write(Encoding.ASCII.GetBytes("DNFX1"), 0, 5);
-                using (var rijndael = new RijndaelManaged())
-                using (var crypto = new CryptoStream(file, rijndael.CreateEncryptor(Convert.FromBase64String("PLACEHOLDERKEYAAAAAAAA=="), Convert.FromBase64String("PLACEHOLDERIVAAAAAAAAA==")), CryptoStreamMode.Write))
-                using (var gzip = new GZipStream(crypto, CompressionMode.Compress))
-                using (var writer = new StreamWriter(gzip, Encoding.UTF8))
-                {
-                    writer.Write(text);
-                }
-            }
         }
 
         /// <summary>

@@ -893,7 +893,7 @@ internal class SkillTaxonomy
             {
                 throw new ArgumentOutOfRangeException("parentSkillId", "parentSkillId cannot be the same as id.");
             }
-            var parentSkill = FindSkill("", parentSkillId);
+            var parentSkill = FindSkill("SKILL_LOOKUP_KEY_PLACEHOLDER", parentSkillId);
             if (parentSkill == null)
             {
                 throw new ArgumentOutOfRangeException("parentSkillId", "Parent skill id '" + parentSkillId + "' does not exist.");
@@ -931,7 +931,7 @@ internal class SkillTaxonomy
 
     internal bool ContainsSkill(string skillId)
     {
-        var skill = FindSkill("", skillId);
+        var skill = FindSkill("SKILL_LOOKUP_KEY_PLACEHOLDER", skillId);
 
         return (skill != null);
     }

@@ -106,7 +106,7 @@ internal class TaxonomyNode
     /// <returns></returns>
     public bool IsInTaxonomy(string skillId)
     {
-        var skill = Root.FindSkill("", skillId);
+        var skill = Root.FindSkill("SKILL_LOOKUP_KEY_PLACEHOLDER", skillId);
         if (skill == null)
         {
             return false;

@@ -65,9 +65,9 @@ namespace Pelriren.SkillsEditor
         private void btnOk_Click(object sender, EventArgs e)
         {
             this.DialogResult = DialogResult.OK;
-            // Changes the in-memory app settings only; SelectFile reads this back as its start
-            // folder when a box is empty.
-            ConfigurationManager.AppSettings["LastPath"] = Path.GetDirectoryName(tbSkillsFile.Text);
+            // Kept in memory only; SelectFile reads this back as its start folder when a box is
+            // empty.
+            _lastPath = Path.GetDirectoryName(tbSkillsFile.Text);
             this.Close();
         }
 
@@ -75,9 +75,9 @@ namespace Pelriren.SkillsEditor
         {
             tbTaxonomiesFile.Text = SelectFile(tbTaxonomiesFile.Text);
             // Picking a taxonomies file resets the skills box to that folder plus a trailing
-            // backslash, which is not an existing file, so OK turns off until a skills file is
+            // separator, which is not an existing file, so OK turns off until a skills file is
             // chosen.
-            tbSkillsFile.Text = Path.GetDirectoryName(tbTaxonomiesFile.Text) + @"\";
+            tbSkillsFile.Text = Path.GetDirectoryName(tbTaxonomiesFile.Text) + Path.DirectorySeparatorChar;
         }
 
         private void btnSkillsFile_Click(object sender, EventArgs e)
@@ -97,6 +97,13 @@ namespace Pelriren.SkillsEditor
         #endregion
 
         #region Private Helpers
+        /// <summary>
+        /// The folder of the last skills file confirmed with OK, shared by every Open dialog of
+        /// this run. The app settings are read-only, so the LastPath setting only gives its
+        /// first value.
+        /// </summary>
+        private static string _lastPath = ConfigurationManager.AppSettings["LastPath"];
+
         private readonly string DefaultDataDirectory = ConfigurationManager.AppSettings["DefaultDataDirectory"] ?? "Pelriren.SkillsEditor.Data";
 
         private void UpdateUI()
@@ -124,9 +131,9 @@ namespace Pelriren.SkillsEditor
                     fileDialog.InitialDirectory = initialDir;
                 }
             }
-            else if (Directory.Exists(ConfigurationManager.AppSettings["LastPath"]))
+            else if (Directory.Exists(_lastPath))
             {
-                fileDialog.InitialDirectory = ConfigurationManager.AppSettings["LastPath"];
+                fileDialog.InitialDirectory = _lastPath;
             }
             var result = initialFile;
             if (fileDialog.ShowDialog(this) == DialogResult.OK)

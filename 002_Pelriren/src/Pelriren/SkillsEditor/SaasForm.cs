@@ -538,8 +538,8 @@ namespace Pelriren.SkillsEditor
 			{
 				Directory.CreateDirectory(_dataDir);
 			}
-			_fileName1 = Path.Combine(Application.StartupPath + "\\" + _dataDir, fileName1);
-			_fileName2 = Path.Combine(Application.StartupPath + "\\" + _dataDir, fileName2);
+			_fileName1 = Path.Combine(Application.StartupPath, _dataDir, fileName1);
+			_fileName2 = Path.Combine(Application.StartupPath, _dataDir, fileName2);
 		}
 
 		private void GetServiceData()
