@@ -8,10 +8,9 @@ namespace Pelriren.Tests
 {
     /// <summary>
     /// Answers the modal windows (message boxes and dialogs) that the code under test opens, so that
-    /// no test waits on one. Each modal window takes the next answer in turn: a DialogResult closes
-    /// it with that result, an Action&lt;Form&gt; works it like a user. With no answer left a
-    /// message box is closed with OK and any other dialog with Cancel. The text of every message
-    /// box is kept in Messages.
+    /// no test waits on one. Each window takes the next answer in turn: a DialogResult closes a
+    /// message box with that result, an Action&lt;Form&gt; works a dialog like a user. The text of
+    /// every message box is kept in Messages.
     /// </summary>
     internal sealed class Modals : IDisposable
     {
@@ -38,45 +37,54 @@ namespace Pelriren.Tests
             }
         }
 
+        /// <summary>
+        /// Only the topmost modal window is answered, so a message box that a dialog shows while
+        /// it loads is answered before the dialog itself. A message box takes a DialogResult and a
+        /// dialog an Action; one of the other kind waits for the next window, and the window gets
+        /// OK (message box) or Cancel (dialog).
+        /// </summary>
         private void OnTick(object sender, EventArgs e)
         {
-            foreach (var form in Application.OpenForms.Cast<Form>().ToList())
+            var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+            if (form == null || !_seen.Add(form))
             {
-                if (!form.Visible || !form.Modal || !_seen.Add(form))
-                {
-                    continue;
-                }
-
-                // Mono's message box keeps its text in this field.
-                var text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form) as string;
-                if (text != null)
-                {
-                    Messages.Add(text);
-                }
-
-                var answer = _answers.Count > 0 ? _answers.Dequeue() : (text != null ? DialogResult.OK : DialogResult.Cancel);
-                // Posted, so that a dialog the answer opens runs outside this tick. An answer that
-                // fails closes the window and leaves its error among the messages.
-                form.BeginInvoke((Action)(() =>
-                {
-                    try
-                    {
-                        if (answer is Action<Form> act)
-                        {
-                            act(form);
-                        }
-                        else
-                        {
-                            form.DialogResult = (DialogResult)answer;
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        Messages.Add("Answer failed: " + ex);
-                        form.DialogResult = DialogResult.Cancel;
-                    }
-                }));
+                return;
             }
+
+            // Mono's message box keeps its text in this field.
+            var text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form) as string;
+            if (text != null)
+            {
+                Messages.Add(text);
+            }
+
+            object answer = text != null ? DialogResult.OK : DialogResult.Cancel;
+            if (_answers.Count > 0 && (_answers.Peek() is Action<Form>) == (text == null))
+            {
+                answer = _answers.Dequeue();
+            }
+
+            // Posted, so that a dialog the answer opens runs outside this tick. An answer that
+            // fails closes the window and leaves its error among the messages.
+            form.BeginInvoke((Action)(() =>
+            {
+                try
+                {
+                    if (answer is Action<Form> act)
+                    {
+                        act(form);
+                    }
+                    else
+                    {
+                        form.DialogResult = (DialogResult)answer;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Messages.Add("Answer failed: " + ex);
+                    form.DialogResult = DialogResult.Cancel;
+                }
+            }));
         }
 
         public void Dispose()

@@ -82,6 +82,51 @@ namespace Pelriren.Tests
             };
         }
 
+        /// <summary>
+        /// Opens File > SaaS ... Data and works the dialog; the account ID and service key are typed
+        /// and the lists refreshed first unless type is false. The dialog is closed at the end.
+        /// </summary>
+        public static void Saas(Modals modals, Form mainForm, Action<Form, DataGridView> work, string[] account, bool type)
+        {
+            modals.Answer(new Action<Form>(saas =>
+            {
+                if (type)
+                {
+                    Find<TextBox>(saas, "txtAccountId").Text = account[0];
+                    Find<TextBox>(saas, "txtServiceKey").Text = account[1];
+                    Find<Button>(saas, "btnListData").PerformClick();
+                }
+                work(saas, Find<DataGridView>(saas, "dgvAccountSettings"));
+                if (saas.Visible)
+                {
+                    saas.Close();
+                }
+            }));
+            Menu(mainForm, "saaSToolStripMenuItem").PerformClick();
+        }
+
+        /// <summary>
+        /// The account's lists as the SaaS grid shows them: Name.Culture.
+        /// </summary>
+        public static string[] Lists(DataGridView grid)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value + "." + r.Cells[3].Value).ToArray();
+        }
+
+        /// <summary>
+        /// A click on a row of the SaaS grid, which enables the row buttons.
+        /// </summary>
+        public static void Select(DataGridView grid, int row)
+        {
+            grid.CurrentCell = grid.Rows[row].Cells[1];
+            Raise(grid, "OnCellClick", new DataGridViewCellEventArgs(1, row));
+        }
+
+        public static void ClickHeader(DataGridView grid, int column)
+        {
+            Raise(grid, "OnColumnHeaderMouseClick", new DataGridViewCellMouseEventArgs(column, -1, 1, 1, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0)));
+        }
+
         public static string TempFolder()
         {
             var folder = Path.Combine(Path.GetTempPath(), "pelriren-tests", Guid.NewGuid().ToString("N"));
