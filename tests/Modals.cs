@@ -90,6 +90,14 @@ namespace Pelriren.Tests
         public void Dispose()
         {
             _timer.Dispose();
+            // The programs leave some closed dialogs undisposed. Left to the finalizer at the
+            // runner's exit, Mono's drawing library is gone by then and the process crashes.
+            foreach (var form in _seen)
+            {
+                form.Dispose();
+            }
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
     }
 }

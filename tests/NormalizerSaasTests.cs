@@ -25,8 +25,13 @@ namespace Pelriren.Tests
         {
             _standIn = standIn;
             _account = standIn.Account("eu");
-            // The SaaS paths are relative, and the program runs from its own folder.
+            // The SaaS paths are relative, and the program runs from its own folder; a new user has
+            // no data folder yet.
             Directory.SetCurrentDirectory(Application.StartupPath);
+            if (Directory.Exists("Pelriren.Normalizer.Editor.Data"))
+            {
+                Directory.Delete("Pelriren.Normalizer.Editor.Data", true);
+            }
             _modals.Answer(DialogResult.Yes);
             _form = new MainForm();
             _form.Show();
@@ -34,16 +39,7 @@ namespace Pelriren.Tests
 
         public void Dispose()
         {
-            foreach (var form in Application.OpenForms.Cast<Form>().ToList())
-            {
-                if (form is MainForm main)
-                {
-                    main.Dirty = false;
-                }
-                form.Close();
-                form.Dispose();
-            }
-            _modals.Dispose();
+            Ui.CloseAll(_modals);
         }
 
         private Services Service(string region = "eu") => new Services { Url = _standIn.Server.Url(region) };

@@ -25,16 +25,7 @@ namespace Pelriren.Tests
 
         public void Dispose()
         {
-            foreach (var form in Application.OpenForms.Cast<Form>().ToList())
-            {
-                if (form is MainForm main)
-                {
-                    main.Dirty = false;
-                }
-                form.Close();
-                form.Dispose();
-            }
-            _modals.Dispose();
+            Ui.CloseAll(_modals);
         }
 
         private DataGridView TaxonomyGrid => Ui.Find<DataGridView>(_form, "dgvTaxonomies");

@@ -25,23 +25,19 @@ namespace Pelriren.Tests
         {
             _standIn = standIn;
             _account = standIn.Account("eu");
-            // The SaaS paths are relative, and the program runs from its own folder.
+            // The SaaS paths are relative, and the program runs from its own folder; a new user has
+            // no data folder yet.
             Directory.SetCurrentDirectory(Application.StartupPath);
+            if (Directory.Exists("Pelriren.SkillsEditor.Data"))
+            {
+                Directory.Delete("Pelriren.SkillsEditor.Data", true);
+            }
             _form.Show();
         }
 
         public void Dispose()
         {
-            foreach (var form in Application.OpenForms.Cast<Form>().ToList())
-            {
-                if (form is MainForm main)
-                {
-                    main.Dirty = false;
-                }
-                form.Close();
-                form.Dispose();
-            }
-            _modals.Dispose();
+            Ui.CloseAll(_modals);
         }
 
         private Services Service(string region = "eu") => new Services { Url = _standIn.Server.Url(region) };

@@ -127,6 +127,28 @@ namespace Pelriren.Tests
             Raise(grid, "OnColumnHeaderMouseClick", new DataGridViewCellMouseEventArgs(column, -1, 1, 1, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0)));
         }
 
+        /// <summary>
+        /// Ends a test: closes and disposes every open form, its unsaved changes dropped, then
+        /// stops answering modal windows.
+        /// </summary>
+        public static void CloseAll(Modals modals)
+        {
+            foreach (var form in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (form is Normalizer.Editor.MainForm normalizerEditor)
+                {
+                    normalizerEditor.Dirty = false;
+                }
+                if (form is SkillsEditor.MainForm skillsEditor)
+                {
+                    skillsEditor.Dirty = false;
+                }
+                form.Close();
+                form.Dispose();
+            }
+            modals.Dispose();
+        }
+
         public static string TempFolder()
         {
             var folder = Path.Combine(Path.GetTempPath(), "pelriren-tests", Guid.NewGuid().ToString("N"));

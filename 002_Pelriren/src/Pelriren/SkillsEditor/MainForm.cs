@@ -25,6 +25,10 @@ namespace Pelriren.SkillsEditor
 		private const string Caption = "Pelriren Skills Editor";
 		private const string SkillsListKey = "SKILLS_LIST_KEY_PLACEHOLDER";
 		private const string ProtectedHeader = "SDFX1";
+		/// <summary>
+		/// Shared with the dialogs' Settings, so closing writes the paths OpenForm remembered.
+		/// </summary>
+		private static readonly Settings DefaultSettings = new Settings();
 
 		public string TaxonomiesFileName;
 		public string SkillsFileName;
@@ -128,6 +132,8 @@ namespace Pelriren.SkillsEditor
 		{
 			if (!AskToSave())
 				e.Cancel = true;
+			else
+				DefaultSettings.Save();
 		}
 		#endregion
 
