@@ -18,7 +18,8 @@ namespace ParsingService.StandIn
         public static int Main(string[] args)
         {
             var port = 8731;
-            var accounts = new List<string>[] { new List<string>(), new List<string>() };
+            // Region, then ID:KEY.
+            var accounts = new List<string[]>();
             for (var i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -27,10 +28,8 @@ namespace ParsingService.StandIn
                         port = int.Parse(args[i + 1]);
                         break;
                     case "--na":
-                        accounts[0].Add(args[i + 1]);
-                        break;
                     case "--eu":
-                        accounts[1].Add(args[i + 1]);
+                        accounts.Add(new[] { args[i].Substring(2), args[i + 1] });
                         break;
                     default:
                         Console.Error.WriteLine("usage: ParsingService.StandIn.exe --port N [--na ID:KEY]... [--eu ID:KEY]...");
@@ -39,13 +38,10 @@ namespace ParsingService.StandIn
             }
 
             var server = new Server(port);
-            foreach (var account in accounts[0])
+            foreach (var account in accounts)
             {
-                server.AddAccount("na", account.Split(':')[0], account.Substring(account.IndexOf(':') + 1));
-            }
-            foreach (var account in accounts[1])
-            {
-                server.AddAccount("eu", account.Split(':')[0], account.Substring(account.IndexOf(':') + 1));
+                var colon = account[1].IndexOf(':');
+                server.AddAccount(account[0], account[1].Substring(0, colon), account[1].Substring(colon + 1));
             }
             server.Start();
             Console.WriteLine("Parsing service stand-in: " + server.Url("na") + " ; " + server.Url("eu"));

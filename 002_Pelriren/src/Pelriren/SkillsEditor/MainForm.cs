@@ -162,10 +162,12 @@ namespace Pelriren.SkillsEditor
 		{
 			SkillTaxonomy taxonomy;
 			byte[] taxonomies;
+			byte[] skills;
 			try
 			{
 				taxonomies = File.ReadAllBytes(taxonomiesFile);
-				taxonomy = Load(taxonomiesFile, taxonomies, skillsFile, File.ReadAllBytes(skillsFile));
+				skills = File.ReadAllBytes(skillsFile);
+				taxonomy = Load(taxonomiesFile, taxonomies, skillsFile, skills);
 			}
 			catch (Exception ex)
 			{
@@ -185,7 +187,7 @@ namespace Pelriren.SkillsEditor
 			}
 
 			_taxonomiesProtected = IsProtected(taxonomies);
-			_skillsProtected = IsProtected(File.ReadAllBytes(skillsFile));
+			_skillsProtected = IsProtected(skills);
 			_ignoreTaxonomyValidation = taxonomy.LegacySkillsOutputOnly;
 			SetFileNames(taxonomiesFile, skillsFile);
 		}
