@@ -246,6 +246,14 @@ namespace Pelriren.Tests
         public void NewAndClosing_AskAboutUnsavedChanges()
         {
             StartWith(WritePair("core", TaxonomiesCsv, SkillsCsv));
+            SkillGrid.CurrentCell = SkillGrid.Rows[1].Cells[5];
+            Ui.Raise(SkillGrid, "OnKeyDown", new KeyEventArgs(Keys.Space));
+            Ui.Raise(SkillGrid, "OnKeyUp", new KeyEventArgs(Keys.Space));
+            _modals.Answer(DialogResult.Cancel);
+            _form.Close();
+            Assert.Equal("Do you want to save your changes?", _modals.Messages.Single());
+            Assert.True(_form.Visible);
+
             Ui.EditCell(SkillGrid, 3, 0, "C# 12");
 
             _modals.Answer(DialogResult.Cancel);
@@ -262,7 +270,7 @@ namespace Pelriren.Tests
             Ui.EditCell(TaxonomyGrid, 0, 0, "IT");
             _modals.Answer(DialogResult.Cancel);
             _form.Close();
-            Assert.Equal(3, _modals.Messages.Count);
+            Assert.Equal(4, _modals.Messages.Count);
             Assert.True(_form.Visible);
 
             _modals.Answer(DialogResult.No);

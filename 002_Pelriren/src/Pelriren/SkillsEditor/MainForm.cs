@@ -144,8 +144,9 @@ namespace Pelriren.SkillsEditor
 		}
 
 		/// <summary>
-		/// Edits mark the data set changed; removed rows are marked by Edit > Delete, since Mono's
-		/// grid raises its row events also when it only creates its new row.
+		/// Edits mark the data set changed, both when a cell turns dirty and when its value is committed;
+		/// removed rows are marked by Edit > Delete, since Mono's grid raises its row events also when it
+		/// only creates its new row.
 		/// </summary>
 		private void Grid_Changed(object sender, EventArgs e)
 		{
@@ -212,10 +213,14 @@ namespace Pelriren.SkillsEditor
 		}
 
 		/// <summary>
-		/// Returns false when the user cancels, or answers Yes and the save does not happen.
+		/// Returns false when the user cancels, or answers Yes and the save does not happen. A pending
+		/// cell edit is committed first, since Mono's grid does not report a ticked box or typed text
+		/// as dirty.
 		/// </summary>
 		private bool AskToSave()
 		{
+			dgvTaxonomies.EndEdit();
+			dgvSkills.EndEdit();
 			if (!Dirty)
 				return true;
 
@@ -542,6 +547,7 @@ namespace Pelriren.SkillsEditor
 			this.dgvTaxonomies.Name = "dgvTaxonomies";
 			this.dgvTaxonomies.TabIndex = 0;
 			this.dgvTaxonomies.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.Grid_Changed);
+			this.dgvTaxonomies.CurrentCellDirtyStateChanged += new System.EventHandler(this.Grid_Changed);
 			this.dgvTaxonomies.Enter += new System.EventHandler(this.Grid_Enter);
 			// 
 			// dgvSkills
@@ -558,6 +564,7 @@ namespace Pelriren.SkillsEditor
 			this.dgvSkills.Name = "dgvSkills";
 			this.dgvSkills.TabIndex = 0;
 			this.dgvSkills.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.Grid_Changed);
+			this.dgvSkills.CurrentCellDirtyStateChanged += new System.EventHandler(this.Grid_Changed);
 			this.dgvSkills.Enter += new System.EventHandler(this.Grid_Enter);
 			// 
 			// MainForm
