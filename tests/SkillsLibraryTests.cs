@@ -41,13 +41,17 @@ namespace Pelriren.Tests
         }
 
         [Fact]
-        public void LoadingFixedWidth_ReadsTheColumnsAndFlags_AndSkipsShortFirstLines()
+        public void LoadingFixedWidth_ReadsTheColumnsAndFlags_SkipsShortFirstLines_AndReadsShortLaterLinesAsBlankFields()
         {
             var taxonomy = Load(
                 "Fixed width taxonomies\n" + "".PadRight(30) + "IT".PadRight(30) + "Information Technology\n" + "IT".PadRight(30) + "PROG".PadRight(30) + "Programming\n",
-                "Fixed width skills\n" + "C#".PadRight(60) + "".PadRight(30) + "CS".PadRight(60) + "PROG".PadRight(30) + "N".PadRight(10) + "Y\n" + "async".PadRight(60) + "CS".PadRight(30) + "ASYNC".PadRight(60) + "PROG\n");
+                "Fixed width skills\n" + "C#".PadRight(60) + "".PadRight(30) + "CS".PadRight(60) + "PROG".PadRight(30) + "N".PadRight(10) + "Y\n" + "async".PadRight(60) + "CS".PadRight(30) + "ASYNC".PadRight(60) + "PROG\n" + "await".PadRight(60) + "CS".PadRight(30) + "AWAIT\n");
 
-            Assert.Equal(new[] { "CS||PROG|C#|False|True", "ASYNC|CS|PROG|async|True|True" }, taxonomy.GetSkills(SkillsKey).Select(Describe));
+            Assert.Equal(new[] { "CS||PROG|C#|False|True", "ASYNC|CS|PROG|async|True|True", "AWAIT|CS|PROG|await|True|True" }, taxonomy.GetSkills(SkillsKey).Select(Describe));
+
+            // A later line that ends early reads its missing fields as blank.
+            var error = Assert.Throws<Exception>(() => Load("Fixed width taxonomies\n" + "".PadRight(30) + "IT".PadRight(30) + "IT\n" + "IT".PadRight(30) + "DB\n", ""));
+            Assert.Contains("Line #3:", error.Message);
         }
 
         [Fact]
@@ -170,6 +174,17 @@ namespace Pelriren.Tests
         }
 
         [Fact]
+        public void Language_ReadXml_MovesPastTheElement_AndTakesTheRangeOfItsCode()
+        {
+#pragma warning disable 612
+            var language = new Language();
+#pragma warning restore 612
+            Assert.Equal("Name", TestData.ReadXml(language, "<Resume><Language>ru</Language><Name>x</Name></Resume>"));
+            Assert.Same(Language.Russian, Language.FromIsoCode(language));
+            Assert.True(language.HasCyrillicRange);
+        }
+
+        [Fact]
         public void DetectLanguage_ReadsTheCodeBeforeTheExtension_AndRefusesMixedCodes()
         {
             Assert.Same(Language.Spanish, SkillTaxonomy.DetectFileLanguage(Path.Combine("data", "core-skills.es.csv")));
@@ -196,6 +211,7 @@ namespace Pelriren.Tests
 
             var secret = StringCipher.Encrypt("Skill term é");
             Assert.NotEqual(Encoding.UTF8.GetBytes("Skill term é"), secret);
+            Assert.NotEqual(secret, StringCipher.Encrypt("Skill term é"));
             Assert.Equal("Skill term é", StringCipher.Decrypt(secret));
         }
 
@@ -208,6 +224,27 @@ namespace Pelriren.Tests
             Assert.Equal(3, TextUtil.CountChar("a,b,c,", ','));
             Assert.Equal(0, TextUtil.CountChar("", ';'));
             Assert.Equal(new[] { "a", "b", "c" }, TextUtil.SplitTrimmed(" a , b;\tc ,, "));
+        }
+
+        [Fact]
+        public void TextUtil_FindsContentOnTheLastLine_AndTheNthOccurrenceAtTheEnds()
+        {
+            Assert.True(TextUtil.HasContentOnLine("a\nb", 2));
+            Assert.False(TextUtil.HasContentOnLine("a\n  ", 2));
+            Assert.True(TextUtil.HasContentOnLine(" a\nb", 0));
+
+            Assert.Equal(1, TextUtil.LastIndexOfNthOrdinal("a,b,", ",", 2, 3));
+            Assert.Equal(-1, TextUtil.LastIndexOfNthOrdinal(",b,", ",", 3, 2));
+            Assert.Equal(-1, TextUtil.IndexOfNthOrdinal("a,", ",", 2));
+        }
+
+        [Fact]
+        public void Tuples_EqualityNeedsNoComparableItems()
+        {
+            var pairs = new PairList<Uri, int> { new Pair<Uri, int>(new Uri("http://a/"), 1) };
+            Assert.True(pairs.Contains(new Pair<Uri, int>(new Uri("http://a/"), 1)));
+            Assert.False(pairs.Contains(new Pair<Uri, int>(new Uri("http://b/"), 1)));
+            Assert.True(new Triple<Uri, int, Uri>(new Uri("http://a/"), 1, null).Equals(new Triple<Uri, int, Uri>(new Uri("http://a/"), 1, null)));
         }
     }
 }

@@ -25,8 +25,7 @@ namespace Pelriren.Tests
         {
             _standIn = standIn;
             _account = standIn.Account("eu");
-            // The SaaS paths are relative, and the program runs from its own folder; a new user has
-            // no data folder yet.
+            // The SaaS folder sits in the program's folder; a new user has no data folder yet.
             Directory.SetCurrentDirectory(Application.StartupPath);
             if (Directory.Exists("Pelriren.SkillsEditor.Data"))
             {
@@ -69,6 +68,8 @@ namespace Pelriren.Tests
         public void Open_WritesTheTwoFilesAndLoadsThem_TextOrProtected_FromTheButtonTheRowAndTheRowMenu()
         {
             Seed("Core", "en", SkillsEditorTests.TaxonomiesCsv, SkillsEditorTests.SkillsCsv);
+            // Started from another folder, the program still keeps its files in its own.
+            Directory.SetCurrentDirectory(Ui.TempFolder());
             Saas((saas, grid) =>
             {
                 Ui.Select(grid, 0);
@@ -155,7 +156,7 @@ namespace Pelriren.Tests
             Seed("Alpha", "en", SkillsEditorTests.TaxonomiesCsv, SkillsEditorTests.SkillsCsv);
             Seed("Beta", "en", SkillsEditorTests.TaxonomiesCsv, SkillsEditorTests.SkillsCsv);
             Seed("Gamma", "en", SkillsEditorTests.TaxonomiesCsv, SkillsEditorTests.SkillsCsv);
-            var left = new string[2][];
+            var left = new string[3][];
             Saas((saas, grid) =>
             {
                 Ui.Select(grid, 0);
@@ -177,6 +178,15 @@ namespace Pelriren.Tests
             Assert.Equal(new[] { "Beta.en", "Gamma.en" }, left[0]);
             Assert.Equal(new[] { "Gamma.en" }, left[1]);
             Assert.Equal("No data named 'Gamma.Skills.en' was found.", _modals.Messages.Last());
+
+            Seed("Delta", "en", SkillsEditorTests.TaxonomiesCsv, SkillsEditorTests.SkillsCsv);
+            Saas((saas, grid) =>
+            {
+                _modals.Answer(DialogResult.Yes);
+                Ui.ContextMenuClick(grid, 0, "Delete");
+                left[2] = Ui.Lists(grid);
+            });
+            Assert.Empty(left[2]);
         }
 
         [Fact]

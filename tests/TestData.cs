@@ -3,11 +3,27 @@ using System.IO;
 using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
+using System.Xml;
+using System.Xml.Serialization;
 
 namespace Pelriren.Tests
 {
     internal static class TestData
     {
+        /// <summary>
+        /// Reads a value from the element Language of the XML, as XmlSerializer calls ReadXml, and
+        /// names the node the reader is left on.
+        /// </summary>
+        public static string ReadXml(IXmlSerializable value, string xml)
+        {
+            using (var reader = XmlReader.Create(new StringReader(xml)))
+            {
+                reader.ReadToDescendant("Language");
+                value.ReadXml(reader);
+                return reader.Name;
+            }
+        }
+
         /// <summary>
         /// Writes a file in the editors' protected form: the header in clear, then the text
         /// gzip-compressed and encrypted with the key and IV the editor holds.

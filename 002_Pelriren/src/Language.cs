@@ -313,11 +313,14 @@ internal class Language
 	/// <summary>For IXmlSerializable</summary>
 	public void ReadXml(XmlReader reader)
 	{
-		// Only the code is read back. Unicode ranges revert to the defaults 0 to 591, so a
-		// deserialized Greek or Russian differs in range from the static instance, though it
-		// compares equal.
-		string isoCode = reader.ReadString();
+		// Only the code is read back, and the reader moves past the element's end tag. The
+		// Unicode range is taken from the static language of that code, so a deserialized Greek
+		// or Russian has the same range as the static instance.
+		string isoCode = reader.ReadElementContentAsString();
 		setupWithIsoCode(isoCode);
+		Language known = FromIsoCode(isoCode);
+		UnicodeRangeStart = known.UnicodeRangeStart;
+		UnicodeRangeEnd = known.UnicodeRangeEnd;
 	}
 
 	/// <summary>For IXmlSerializable</summary>

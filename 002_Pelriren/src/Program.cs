@@ -84,9 +84,18 @@ static class Program
         var logFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log.txt");
 
         err = DateTime.Now.ToString() + ": " + err + Environment.NewLine;
-        // Appends to log.txt next to the executable; if that folder is not writable this call
-        // throws from inside the error handler.
-        File.AppendAllText(logFile, err);
+        // Appends to log.txt next to the executable. If that folder is not writable the entry is
+        // dropped, so the error handler still goes on to show the message.
+        try
+        {
+            File.AppendAllText(logFile, err);
+        }
+        catch (IOException)
+        {
+        }
+        catch (UnauthorizedAccessException)
+        {
+        }
     }
 
     public static String BuildExceptionMessage(Exception e)

@@ -435,6 +435,8 @@ internal class SkillTaxonomy
                                     if (line.Length < 61) continue;
                                 }
                                 wasZipped = true;
+                                // A later line ends early when its last fields are empty; they read as blank.
+                                line = line.PadRight(61);
                                 parentId = line.Substring(0, 30).Trim();
                                 taxonomyId = line.Substring(30, 30).Trim();
                                 name = line.Substring(60, Math.Min(60, line.Length - 60)).Trim();
@@ -735,6 +737,8 @@ internal class SkillTaxonomy
                                 }
 
                                 wasZipped = true;
+                                // A later line ends early when its last fields are empty; they read as blank.
+                                line = line.PadRight(151);
                                 term = line.Substring(0, 60).Trim();
                                 parentSkillId = line.Substring(60, 30).Trim();
                                 skillId = line.Substring(90, 30).Trim();
@@ -828,7 +832,7 @@ internal class SkillTaxonomy
         if (type == true)
         {
             fieldId = "SkillId";
-            fieldMaxIndex = 5;
+            fieldMaxIndex = 3;
         }
         else
         {

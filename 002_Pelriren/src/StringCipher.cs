@@ -121,23 +121,36 @@ internal static class StringCipher
 		payload.Text = plainText;
 		byte[] encryptedTextByteArray;
 
+		// Each message gets a random IV of one block, written in front of its bytes, so equal
+		// texts never give equal bytes.
+		byte[] iv = new byte[16];
+		using (RandomNumberGenerator random = RandomNumberGenerator.Create())
+		{
+			random.GetBytes(iv);
+		}
+
 		// The flag is read on every call and must match the type stored under _key, or the cast
 		// throws InvalidCastException.
 		if (_useAesCryptoServiceProvider)
 		{
-			using (ICryptoTransform crypto = ((AesCryptoServiceProvider)Get(_key)).CreateEncryptor())
+			AesCryptoServiceProvider provider = (AesCryptoServiceProvider)Get(_key);
+			using (ICryptoTransform crypto = provider.CreateEncryptor(provider.Key, iv))
 			{
 				encryptedTextByteArray = EncryptHelper(crypto, ref payload);
 			}
 		}
 		else
 		{
-			using (ICryptoTransform crypto = ((RijndaelManaged)Get(_key)).CreateEncryptor())
+			RijndaelManaged provider = (RijndaelManaged)Get(_key);
+			using (ICryptoTransform crypto = provider.CreateEncryptor(provider.Key, iv))
 			{
 				encryptedTextByteArray = EncryptHelper(crypto, ref payload);
 			}
 		}
-		return encryptedTextByteArray;
+		byte[] message = new byte[iv.Length + encryptedTextByteArray.Length];
+		iv.CopyTo(message, 0);
+		encryptedTextByteArray.CopyTo(message, iv.Length);
+		return message;
 	}
 
 	//Decrypt: Will take Encrypted bytes and will decrypt them to 
@@ -145,21 +158,24 @@ internal static class StringCipher
 	public static string Decrypt(byte[] cipherText)
 	{
 		ICryptoTransform crypto = null;
+		// The first block is the message's IV, as Encrypt writes it.
+		byte[] iv = new byte[16];
+		Array.Copy(cipherText, iv, iv.Length);
 		try
 		{
 			if (_useAesCryptoServiceProvider)
 			{
 				AesCryptoServiceProvider provider = (AesCryptoServiceProvider)Get(_key);
-				crypto = provider.CreateDecryptor();
+				crypto = provider.CreateDecryptor(provider.Key, iv);
 			}
 			else
 			{
 				RijndaelManaged provider = (RijndaelManaged)Get(_key);
-				crypto = provider.CreateDecryptor();
+				crypto = provider.CreateDecryptor(provider.Key, iv);
 			}
-			// The key and IV are generated once per run, so bytes from an earlier run cannot be
+			// The key is generated once per run, so bytes from an earlier run cannot be
 			// decrypted.
-			using (MemoryStream memoryStreamCipherText = new MemoryStream(cipherText))
+			using (MemoryStream memoryStreamCipherText = new MemoryStream(cipherText, iv.Length, cipherText.Length - iv.Length))
 			{
 				using (CryptoStream cryptoStream = new CryptoStream(memoryStreamCipherText, crypto, CryptoStreamMode.Read))
 				{

@@ -392,7 +392,7 @@ internal static class TextUtil
         }
 
         // A negative length or one that runs past the end means "to the end of the text".
-        if (length < 0 || (startAt + length) > text.Length) {
+        if (length < 0 || ((long)startAt + length) > text.Length) {
             length = text.Length - startAt;
         }
 
@@ -666,7 +666,7 @@ internal static class TextUtil
             }
             ++startAt;
         }
-        return false;
+        return count >= occurrence;
     }
 
     /// <summary>
@@ -682,12 +682,13 @@ internal static class TextUtil
             return -1;
 
         // Each further search starts one past the previous hit, so overlapping matches count. For
-        // example, "aaa" with "aa" and occurrence 2 gives 1. Occurrence 1 returns the first hit.
+        // example, "aaa" with "aa" and occurrence 2 gives 1. Occurrence 1 returns the first hit,
+        // and running out of hits before the requested one gives -1.
         int index = text.IndexOf(value, StringComparison.Ordinal);
         while (--occurrence > 0 && index >= 0 && index < text.Length - 1) {
             index = text.IndexOf(value, index + 1, StringComparison.Ordinal);
         }
-        return index;
+        return occurrence > 0 ? -1 : index;
     }
 
     /// <summary>
@@ -704,12 +705,13 @@ internal static class TextUtil
             return -1;
 
         // Each further search starts one before the previous hit. An occurrence of 1 returns the
-        // last match at or before startAt.
+        // last match at or before startAt, and running out of hits before the requested one
+        // gives -1.
         int index = text.LastIndexOf(value, startAt, StringComparison.Ordinal);
-        while (--occurrence > 0 && index > 0 && index < text.Length - 1) {
+        while (--occurrence > 0 && index > 0) {
             index = text.LastIndexOf(value, index - 1, StringComparison.Ordinal);
         }
-        return index;
+        return occurrence > 0 ? -1 : index;
     }
 
     /// <summary>
@@ -2065,8 +2067,11 @@ internal static class TextUtil
     [ContractAnnotation("text:null => true")]
     public static bool HasContentOnLine(string text, int startAt)
     {
-        // Content exists when the first non-space character comes before the next line's start.
-        return IndexOfNonWhitespace(text, startAt) < NextLineStart(text, startAt);
+        // Content exists when the first non-space character comes before the next line's start,
+        // or anywhere after startAt on the last line, which has no next line start.
+        var index = IndexOfNonWhitespace(text, startAt);
+        var nextLineStart = NextLineStart(text, startAt);
+        return index != -1 && (nextLineStart == -1 || index < nextLineStart);
     }
 
     /// <summary>
@@ -2786,7 +2791,7 @@ internal static class TextUtil
 
         var end  = text.Length;
         var last = LastNonWhitespaceFromEnd(text);
-        if (last > 0) {
+        if (last >= 0) {
             var lineBreak = text.IndexOfAny(LineBreakChars, last);
             if (lineBreak != -1) {
                 end = lineBreak;

@@ -50,7 +50,7 @@ internal struct Pair<T0, T1>
 	/// <summary>Strongly-typed comparison</summary>
 	public int CompareTo(Pair<T0, T1> other) { return CompareFirst(this, other); }
 	/// <summary>Strongly-typed comparison</summary>
-	public bool Equals(Pair<T0, T1> other) { return CompareFirst(this, other) == 0 && CompareSecond(this, other) == 0; }
+	public bool Equals(Pair<T0, T1> other) { return FirstEquals(first, other.first) && SecondEquals(second, other.second); }
 }
 
 /// <summary>
@@ -117,10 +117,10 @@ internal struct Triple<T0, T1, T2>
 	/// <summary>Strongly-typed equality</summary>
 	public bool Equals(Triple<T0, T1, T2> other)
 	{
-		// Each item is compared with Comparer.Default, so every item type must be comparable.
-		return Triple<T0, T1, T2>.CompareFirst(this, other) == 0
-			&& Triple<T0, T1, T2>.CompareSecond(this, other) == 0
-			&& Triple<T0, T1, T2>.CompareThird(this, other) == 0;
+		// Each item is compared with EqualityComparer.Default, so no item type needs to be comparable.
+		return System.Collections.Generic.EqualityComparer<T0>.Default.Equals(first, other.first)
+			&& System.Collections.Generic.EqualityComparer<T1>.Default.Equals(second, other.second)
+			&& System.Collections.Generic.EqualityComparer<T2>.Default.Equals(third, other.third);
 	}
 }
 

@@ -73,11 +73,13 @@ namespace Pelriren.SkillsEditor
 
         private void btnTaxonomiesFile_Click(object sender, EventArgs e)
         {
-            tbTaxonomiesFile.Text = SelectFile(tbTaxonomiesFile.Text);
-            // Picking a taxonomies file resets the skills box to that folder plus a trailing
+            var taxonomiesFile = tbTaxonomiesFile.Text;
+            tbTaxonomiesFile.Text = SelectFile(taxonomiesFile);
+            // Picking another taxonomies file resets the skills box to that folder plus a trailing
             // separator, which is not an existing file, so OK turns off until a skills file is
-            // chosen.
-            tbSkillsFile.Text = Path.GetDirectoryName(tbTaxonomiesFile.Text) + Path.DirectorySeparatorChar;
+            // chosen. Cancelling the browse dialog leaves both boxes as they were.
+            if (tbTaxonomiesFile.Text != taxonomiesFile)
+                tbSkillsFile.Text = Path.GetDirectoryName(tbTaxonomiesFile.Text) + Path.DirectorySeparatorChar;
         }
 
         private void btnSkillsFile_Click(object sender, EventArgs e)

@@ -139,8 +139,8 @@ namespace Pelriren.SkillsEditor
 		}
 
 		/// <summary>
-		/// A new menu is built on each right-click on a row, and the row's name and culture are
-		/// stored for the Open and Delete items.
+		/// A new menu is built on each right-click on a row, and the one it replaces is disposed.
+		/// The row's name and culture are stored for the Open and Delete items.
 		/// </summary>
 		private void dataGridView1_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
 		{
@@ -152,6 +152,7 @@ namespace Pelriren.SkillsEditor
 				miDelete.MouseDown += MiDelete_MouseDown;
 				miOpen.MouseDown += MiOpen_MouseDown;
 				cms.Items.AddRange(new ToolStripItem[] { miOpen, miDelete });
+				dataGridView1.ContextMenuStrip?.Dispose();
 				dataGridView1.ContextMenuStrip = cms;
 				_selectedAccountName = dataGridView1.Rows[e.RowIndex].Cells[1].Value.ToString();
 				_selectedAccountCulture = dataGridView1.Rows[e.RowIndex].Cells[3].Value.ToString();
@@ -257,12 +258,12 @@ namespace Pelriren.SkillsEditor
 				case 4:
 					if (_sorted)
 					{
-						dataGridView1.DataSource = _rtfStuff.OrderBy(c => c.Timestamp).ToArray();
+						dataGridView1.DataSource = _rtfStuff.OrderBy(c => DateTime.Parse(c.Timestamp)).ToArray();
 						_sorted = false;
 					}
 					else
 					{
-						dataGridView1.DataSource = _rtfStuff.OrderByDescending(c => c.Timestamp).ToArray();
+						dataGridView1.DataSource = _rtfStuff.OrderByDescending(c => DateTime.Parse(c.Timestamp)).ToArray();
 						_sorted = true;
 					}
 					break;
@@ -529,14 +530,13 @@ namespace Pelriren.SkillsEditor
 		}
 
 		/// <summary>
-		/// The directory check uses _dataDir as given, while the stored paths are built under
-		/// Application.StartupPath.
+		/// The folder and the stored paths are both under Application.StartupPath.
 		/// </summary>
 		private void SetFilenames(string fileName1, string fileName2)
 		{
-			if (!Directory.Exists(_dataDir))
+			if (!Directory.Exists(Path.Combine(Application.StartupPath, _dataDir)))
 			{
-				Directory.CreateDirectory(_dataDir);
+				Directory.CreateDirectory(Path.Combine(Application.StartupPath, _dataDir));
 			}
 			_fileName1 = Path.Combine(Application.StartupPath, _dataDir, fileName1);
 			_fileName2 = Path.Combine(Application.StartupPath, _dataDir, fileName2);
@@ -573,6 +573,8 @@ namespace Pelriren.SkillsEditor
 					btnSave.Enabled = false;
 					btnOpen.Enabled = false;
 					btnDelete.Enabled = false;
+					_rtfStuff = new ParsingService.Data[0];
+					dataGridView1.DataSource = null;
 				}
 				else
 				{
@@ -582,8 +584,8 @@ namespace Pelriren.SkillsEditor
 
 					foreach (var item in _rtfStuff)
 					{
-						// Timestamp is replaced in place by a local short date and time string, so
-						// later sorting on column 4 works on that string.
+						// Timestamp is replaced in place by a local short date and time string, which
+						// sorting on column 4 parses back into a date.
 						var temp = DateTime.Parse(item.Timestamp).ToLocalTime();
 						item.Timestamp = temp.ToShortDateString() + " " + temp.ToShortTimeString();
 					}
