@@ -126,6 +126,13 @@ namespace Pelriren.Tests
             Assert.Equal(new[] { "BSc" }, Column(1));
             Assert.Equal("SN.DEGREE.ALL.txt", _form.NormalizerFileName);
             Assert.Equal(2, _modals.Messages.Count);
+
+            // The Open dialog turns OK on once its box names an existing file.
+            using (var openForm = new OpenForm())
+            {
+                openForm.NormalizationFile = plain;
+                Assert.True(Ui.Find<Button>(openForm, "btnOk").Enabled);
+            }
         }
 
         [Fact]
@@ -246,7 +253,7 @@ namespace Pelriren.Tests
         }
 
         [Fact]
-        public void Closing_WithUnsavedChanges_AsksToSave_AndCancelKeepsTheWindow()
+        public void Closing_WithUnsavedChanges_AsksToSave_CancelOrACancelledSaveAsKeepsTheWindow_AndADeletedRowIsAChange()
         {
             StartAndOpen(WriteList("SN.DEGREE.ALL.txt", "Doctor of Philosophy\tPhD\n"));
             Ui.EditCell(Grid, 1, 0, "Ph.D.");
@@ -255,9 +262,33 @@ namespace Pelriren.Tests
             Assert.Equal("Do you want to save your changes?", _modals.Messages.Last());
             Assert.True(_form.Visible);
 
+            // Yes opens Save As, which the Modals cancel.
+            _modals.Answer(DialogResult.Yes);
+            _form.Close();
+            Assert.True(_form.Visible);
+
             _modals.Answer(DialogResult.No);
             _form.Close();
             Assert.True(_form.IsDisposed);
+
+            StartAndOpen(WriteList("SN.SCHOOL.ALL.txt", "Yale University\tYale\n"));
+            Grid.Rows[0].Selected = true;
+            Ui.ContextMenuClick(Grid, 0, "Delete");
+            _modals.Answer(DialogResult.Cancel);
+            _form.Close();
+            Assert.Equal(4, _modals.Messages.Count(m => m == "Do you want to save your changes?"));
+            Assert.True(_form.Visible);
+        }
+
+        [Fact]
+        public void Language_ReadXml_MovesPastTheElement_AndTakesTheRangeOfItsCode()
+        {
+#pragma warning disable 612
+            var language = new Pelriren.NormalizerLibrary.Language();
+#pragma warning restore 612
+            Assert.Equal("Name", TestData.ReadXml(language, "<List><Language>el</Language><Name>x</Name></List>"));
+            Assert.Equal("el", language.TwoLetterISOLanguageName);
+            Assert.True(language.HasNonLatinRange);
         }
 
         [Fact]

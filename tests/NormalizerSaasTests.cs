@@ -25,8 +25,7 @@ namespace Pelriren.Tests
         {
             _standIn = standIn;
             _account = standIn.Account("eu");
-            // The SaaS paths are relative, and the program runs from its own folder; a new user has
-            // no data folder yet.
+            // The SaaS folder sits in the program's folder; a new user has no data folder yet.
             Directory.SetCurrentDirectory(Application.StartupPath);
             if (Directory.Exists("Pelriren.Normalizer.Editor.Data"))
             {
@@ -130,6 +129,8 @@ namespace Pelriren.Tests
         public void Open_ExtractsTheListsAndLoadsTheOneDoubleClicked_FromTheButtonTheRowAndTheRowMenu()
         {
             Seed("Companies", "en", "SN.COMPANY.ALL.txt", "Acme Corporation\tAcme\n");
+            // Started from another folder, the program still keeps its files in its own.
+            Directory.SetCurrentDirectory(Ui.TempFolder());
             var sources = new string[0];
             Action<Form> pick = fileForm =>
             {
@@ -147,7 +148,7 @@ namespace Pelriren.Tests
             Assert.Equal("SN.COMPANY.ALL.txt:Custom", sources[0]);
             Assert.Equal("SN.DEGREE.ALL.txt:Built-In", sources[4]);
             Assert.Equal(new[] { "Acme Corporation\tAcme" }, Terms());
-            Assert.Equal(Path.Combine("Pelriren.Normalizer.Editor.Data", "SaaS", "Companies.en", "SN.COMPANY.ALL.txt"), _form.NormalizerFilePathAndName);
+            Assert.Equal(Path.Combine(Application.StartupPath, "Pelriren.Normalizer.Editor.Data", "SaaS", "Companies.en", "SN.COMPANY.ALL.txt"), _form.NormalizerFilePathAndName);
 
             _form.GetDataFromFile("");
             Saas((saas, grid) =>
@@ -212,7 +213,7 @@ namespace Pelriren.Tests
             Seed("Alpha", "en", "SN.DEGREE.ALL.txt", "A\tB\n");
             Seed("Beta", "en", "SN.DEGREE.ALL.txt", "A\tB\n");
             Seed("Gamma", "en", "SN.DEGREE.ALL.txt", "A\tB\n");
-            var left = new string[2][];
+            var left = new string[3][];
             Saas((saas, grid) =>
             {
                 Ui.Select(grid, 0);
@@ -235,6 +236,15 @@ namespace Pelriren.Tests
             Assert.Equal(new[] { "Gamma.en" }, left[1]);
             Assert.Equal("No data named 'Gamma.Normalizer.en' was found.", _modals.Messages.Last());
             Assert.Equal("NoDataFound", Service().ListData("Normalizer", _account[0], _account[1]).Code);
+
+            Seed("Delta", "en", "SN.DEGREE.ALL.txt", "A\tB\n");
+            Saas((saas, grid) =>
+            {
+                _modals.Answer(DialogResult.Yes);
+                Ui.ContextMenuClick(grid, 0, "Delete");
+                left[2] = Ui.Lists(grid);
+            });
+            Assert.Empty(left[2]);
         }
 
         [Fact]

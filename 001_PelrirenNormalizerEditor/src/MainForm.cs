@@ -488,8 +488,10 @@ public partial class MainForm : Form
             case DialogResult.No:
                 return;
             case DialogResult.Yes:
-                // Yes opens the Save As dialog. Closing then continues whatever that dialog does.
+                // Yes opens the Save As dialog. A save clears Dirty, so closing goes on only if
+                // the list was saved; cancelling the dialog keeps the window open.
                 SaveFileAs();
+                e.Cancel = Dirty;
                 break;
         }
     }
@@ -637,8 +639,8 @@ public partial class MainForm : Form
     }
 
     /// <summary>
-    /// A context menu is built on each right-click over a data row and attached to the grid. Clicks
-    /// on header row -1 are ignored.
+    /// A context menu is built on each right-click over a data row and attached to the grid, and the
+    /// one it replaces is disposed. Clicks on header row -1 are ignored.
     /// </summary>
     private void dataGridView1_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
     {
@@ -652,6 +654,7 @@ public partial class MainForm : Form
         // Delete fires on MouseDown of the menu item, not on Click.
         deleteMenuItem.MouseDown += deleteToolStripMenuItem_Click;
         cm.Items.AddRange(new ToolStripItem[] { deleteMenuItem });
+        dgvNormalizationData.ContextMenuStrip?.Dispose();
         dgvNormalizationData.ContextMenuStrip = cm;
     }
 
@@ -664,6 +667,7 @@ public partial class MainForm : Form
                 // Rows are removed by their current index while SelectedRows is enumerated. Any
                 // exception, such as trying to remove the uncommitted new row, is ignored.
                 dgvNormalizationData.Rows.RemoveAt(row.Index);
+                Dirty = true;
             }
             catch
             {

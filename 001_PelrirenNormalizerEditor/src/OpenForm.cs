@@ -30,9 +30,10 @@ namespace Pelriren.Normalizer.Editor
 		public OpenForm()
 		{
 			InitializeComponents();
-			// OK starts disabled unless the box already names an existing file. This check runs
-			// only here, so typing a path later does not change OK's state.
+			// OK starts disabled unless the box already names an existing file, and the check runs
+			// again whenever the box's text changes.
 			ControlStateSelect();
+			_textBoxNormalizationFile.TextChanged += (sender, e) => ControlStateSelect();
 		}
 
 		// Public Properties
@@ -90,6 +91,7 @@ namespace Pelriren.Normalizer.Editor
 				Close();
 			}
 
+			dialog.Dispose();
 			return result;
 		}
 

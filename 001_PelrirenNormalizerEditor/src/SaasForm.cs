@@ -27,7 +27,7 @@ namespace Pelriren.Normalizer.Editor
 		/// </summary>
 		readonly string NA_ProductionEndPoint = System.Configuration.ConfigurationManager.AppSettings[@"ParsingService.Urls"] != null ? System.Configuration.ConfigurationManager.AppSettings[@"ParsingService.Urls"].Split(';')[0] : @"https://services.docservice.example/ParsingService.asmx";
 		readonly string EU_ProductionEndPoint = System.Configuration.ConfigurationManager.AppSettings[@"ParsingService.Urls"] != null ? System.Configuration.ConfigurationManager.AppSettings[@"ParsingService.Urls"].Split(';')[1] : @"https://eu-services.docservice.example/ParsingService.asmx";
-		internal readonly string normalizersFolder = Path.Combine(@"Pelriren.Normalizer.Editor.Data", @"SaaS");
+		internal readonly string normalizersFolder = Path.Combine(Application.StartupPath, @"Pelriren.Normalizer.Editor.Data", @"SaaS");
 
 		private static readonly Settings settings = new Settings();
 		private readonly MainForm mainForm = Application.OpenForms[@"MainForm"] as MainForm;
@@ -128,8 +128,9 @@ namespace Pelriren.Normalizer.Editor
 
 		private void dgvAccountSettings_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
 		{
-			// The menu is rebuilt on every right-click on a row. Open and Delete use
-			// normalizerName and normalizerCulture captured here rather than the current cell.
+			// The menu is rebuilt on every right-click on a row, and the one it replaces is disposed.
+			// Open and Delete use normalizerName and normalizerCulture captured here rather than
+			// the current cell.
 			if (e.Button == MouseButtons.Right && e.RowIndex != -1)
 			{
 				// Create a new ContextMenuStrip control.
@@ -144,6 +145,7 @@ namespace Pelriren.Normalizer.Editor
 				openMenuItem.MouseDown += OnOpenMenuClick;
 
 				menu.Items.AddRange(new ToolStripItem[] { openMenuItem, deleteMenuItem });
+				this.dgvAccountSettings.ContextMenuStrip?.Dispose();
 				this.dgvAccountSettings.ContextMenuStrip = menu;
 
 				normalizerName = this.dgvAccountSettings.Rows[e.RowIndex].Cells[1].Value.ToString();
@@ -184,8 +186,8 @@ namespace Pelriren.Normalizer.Editor
 				string normalizerName = this.dgvAccountSettings.Rows[this.dgvAccountSettings.CurrentCell.RowIndex].Cells[1].Value.ToString();
 				string cultureId = this.dgvAccountSettings.Rows[this.dgvAccountSettings.CurrentCell.RowIndex].Cells[3].Value.ToString();
 
-				// This is a relative path, so it resolves against the process working directory,
-				// for example Data\SaaS\Cities.en-US.zip.
+				// The SaaS folder sits in the program's folder, for example
+				// Pelriren.Normalizer.Editor.Data\SaaS\Cities.en-US.zip there.
 				string zipFile = Path.Combine(normalizersFolder, normalizerName + @"." + cultureId + @".zip");
 				string normalizerFileName = mainForm.NormalizerFileName;
 
@@ -255,12 +257,12 @@ namespace Pelriren.Normalizer.Editor
 				case 4:
 					if (sortByName)
 					{
-						this.dgvAccountSettings.DataSource = dataList.OrderBy(data => data.Timestamp).ToArray();
+						this.dgvAccountSettings.DataSource = dataList.OrderBy(data => DateTime.Parse(data.Timestamp)).ToArray();
 						sortByName = false;
 					}
 					else
 					{
-						this.dgvAccountSettings.DataSource = dataList.OrderByDescending(data => data.Timestamp).ToArray();
+						this.dgvAccountSettings.DataSource = dataList.OrderByDescending(data => DateTime.Parse(data.Timestamp)).ToArray();
 						sortByName = true;
 					}
 
@@ -541,6 +543,8 @@ namespace Pelriren.Normalizer.Editor
 				if (listDataResult.DataList == default || listDataResult.DataList.Length == 0)
 				{
 					this.btnOpen.Enabled = this.btnDelete.Enabled = this.btnSave.Enabled = false;
+					dataList = new Data[0];
+					this.dgvAccountSettings.DataSource = null;
 				}
 				else
 				{
@@ -551,7 +555,7 @@ namespace Pelriren.Normalizer.Editor
 					foreach (var data in dataList)
 					{
 						// Timestamp is rewritten in place as local short date and time text. After
-						// this, column 4 holds display text rather than the service's value.
+						// this, column 4 holds display text, which sorting parses back into a date.
 						DateTime asLocalTime = DateTime.Parse(data.Timestamp).ToLocalTime();
 						data.Timestamp = asLocalTime.ToShortDateString() + @" " + asLocalTime.ToShortTimeString();
 					}

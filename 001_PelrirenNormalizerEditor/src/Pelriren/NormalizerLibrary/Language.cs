@@ -295,13 +295,16 @@ namespace Pelriren.NormalizerLibrary
         }
 
         /// <summary>
-        /// Reads only the culture code. The Unicode range stays at its default, so a deserialized
-        /// Greek instance has the Latin range yet still equals the static Greek.
+        /// Reads the culture code and moves past the element's end tag. The Unicode range is taken
+        /// from the static language of that code, so a deserialized Greek has the Greek range.
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            string isoCode = reader.ReadString();
+            string isoCode = reader.ReadElementContentAsString();
             SetCulture(isoCode);
+            Language known = FromIsoCode(isoCode);
+            UnicodeRangeStart = known.UnicodeRangeStart;
+            UnicodeRangeEnd = known.UnicodeRangeEnd;
         }
 
         public void WriteXml(XmlWriter writer)
