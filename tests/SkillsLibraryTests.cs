@@ -242,8 +242,8 @@ namespace Pelriren.Tests
         public void Tuples_EqualityNeedsNoComparableItems()
         {
             var pairs = new PairList<Uri, int> { new Pair<Uri, int>(new Uri("http://a/"), 1) };
-            Assert.True(pairs.Contains(new Pair<Uri, int>(new Uri("http://a/"), 1)));
-            Assert.False(pairs.Contains(new Pair<Uri, int>(new Uri("http://b/"), 1)));
+            Assert.Equal(0, pairs.IndexOf(new Pair<Uri, int>(new Uri("http://a/"), 1)));
+            Assert.Equal(-1, pairs.IndexOf(new Pair<Uri, int>(new Uri("http://b/"), 1)));
             Assert.True(new Triple<Uri, int, Uri>(new Uri("http://a/"), 1, null).Equals(new Triple<Uri, int, Uri>(new Uri("http://a/"), 1, null)));
         }
     }
