@@ -360,7 +360,7 @@ namespace Pelriren.Normalizer.Editor
 				}
 
 				string folderFileName = Path.Combine(normalizersFolder, listName + "." + culture);
-				normalizerFileName = Path.Combine(Application.StartupPath, folderFileName, normalizerFileName);
+				normalizerFileName = Path.Combine(folderFileName, normalizerFileName);
 				mainForm.NormalizerFilePathAndName = normalizerFileName;
 				mainForm.SaveTo(normalizerFileName, folderFileName, zipFileName);
 
@@ -445,11 +445,10 @@ namespace Pelriren.Normalizer.Editor
 				{
 					string folderFileName = Path.Combine(normalizersFolder, normalizerName + @"." + cultureId);
 					string zipFile = folderFileName + @".zip";
-					string folderPath = Path.Combine(Application.StartupPath, folderFileName);
 
-					if (!Directory.Exists(folderPath))
+					if (!Directory.Exists(folderFileName))
 					{
-						Directory.CreateDirectory(folderPath);
+						Directory.CreateDirectory(folderFileName);
 					}
 
 					File.WriteAllBytes(zipFile, getDataResult.ContentBytes);

@@ -534,12 +534,13 @@ namespace Pelriren.SkillsEditor
 		/// </summary>
 		private void SetFilenames(string fileName1, string fileName2)
 		{
-			if (!Directory.Exists(Path.Combine(Application.StartupPath, _dataDir)))
+			var folder = Path.Combine(Application.StartupPath, _dataDir);
+			if (!Directory.Exists(folder))
 			{
-				Directory.CreateDirectory(Path.Combine(Application.StartupPath, _dataDir));
+				Directory.CreateDirectory(folder);
 			}
-			_fileName1 = Path.Combine(Application.StartupPath, _dataDir, fileName1);
-			_fileName2 = Path.Combine(Application.StartupPath, _dataDir, fileName2);
+			_fileName1 = Path.Combine(folder, fileName1);
+			_fileName2 = Path.Combine(folder, fileName2);
 		}
 
 		private void GetServiceData()
