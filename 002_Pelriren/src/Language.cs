@@ -11,18 +11,18 @@ internal class Language
 	: IEquatable<Language>, IXmlSerializable
 {
 	private CultureInfo _culture;
-	private const int LatinCodePageRangeStart = 0;
+	private const int LatinRangeStart = 0;
 	/// <summary>
 	/// Code points 0 to 591 (0x24F) cover Basic Latin through Latin Extended-B, and 591 is also the
 	/// default range end.
 	/// </summary>
-	private const int LatinCodePageRangeEnd = 591;
+	private const int LatinRangeEnd = 591;
 	/// <summary>
 	/// Code points 1024 to 1327 (0x400 to 0x52F) are the Cyrillic blocks used by Russian and
 	/// Bulgarian.
 	/// </summary>
-	private const int HtmlCodePageCyrillicStart = 1024;
-	private const int HtmlCodePageCyrillicEnd = 1327;
+	private const int CyrillicRangeStart = 1024;
+	private const int CyrillicRangeEnd = 1327;
 
 	/// <summary>Constructor for XmlSerializer. Do not call this constructor; use the static property</summary>
 	[Obsolete]
@@ -78,7 +78,7 @@ internal class Language
 		set { _unicodeRangeStart = value; }
 	}
 	//defaut is latin1 code page
-	int _unicodeRangeEnd = 591;
+	int _unicodeRangeEnd = LatinRangeEnd;
 	/// <summary>
 	/// end of the unicode range of the language
 	/// </summary>
@@ -97,7 +97,7 @@ internal class Language
 		{
 			// The test is true only when the whole range begins past the Latin block. Greek,
 			// starting at 880, counts as non-Latin.
-			return UnicodeRangeStart > LatinCodePageRangeEnd;
+			return UnicodeRangeStart > LatinRangeEnd;
 		}
 	}
 
@@ -108,7 +108,7 @@ internal class Language
 			// The test is an interval overlap with strict bounds. The Russian range 1024 to 1327
 			// gives 1024 < 1327 and 1327 > 1024, which is true. The Greek range 880 to 1023 gives
 			// 1023 > 1024, which is false.
-			return UnicodeRangeStart < HtmlCodePageCyrillicEnd && UnicodeRangeEnd > HtmlCodePageCyrillicStart;
+			return UnicodeRangeStart < CyrillicRangeEnd && UnicodeRangeEnd > CyrillicRangeStart;
 		}
 	}
 
@@ -334,7 +334,7 @@ internal class Language
 	/// Tries culture names in turn, from "zh-Hans" to "zh-CHS" to "zh-CN", so Chinese can be built
 	/// on systems that know only some of these names.
 	/// </summary>
-	private static Language GetLanguageName()
+	private static Language CreateChinese()
 	{
 		try
 		{
@@ -367,12 +367,12 @@ internal class Language
 	private static readonly Language _italian = new Language("it");
 	private static readonly Language _greek = new Language("el", 880, 1023);
 	private static readonly Language _hungarian = new Language("hu");
-	private static readonly Language _russian = new Language("ru", 1024, 1327);
-	private static readonly Language _bulgarian = new Language("bg", 1024, 1327);
+	private static readonly Language _russian = new Language("ru", CyrillicRangeStart, CyrillicRangeEnd);
+	private static readonly Language _bulgarian = new Language("bg", CyrillicRangeStart, CyrillicRangeEnd);
 	private static readonly Language _norwegian = new Language("no");
 	private static readonly Language _czech = new Language("cs");
 	private static readonly Language _portuguese = new Language("pt");
-	private static readonly Language _chinese = GetLanguageName();
+	private static readonly Language _chinese = CreateChinese();
 	private static readonly Language _japanese = new Language("ja", 0x04e00, 0x09fff);
 	private static readonly Language _danish = new Language("da");
 	private static readonly Language _finnish = new Language("fi");

@@ -314,9 +314,9 @@ namespace Pelriren.NormalizerLibrary
 
         /// <summary>
         /// Static fields initialise in the order written, so every instance must be declared above
-        /// _languages or the array would hold nulls. The cast picks the one-argument constructor.
+        /// _languages or the array would hold nulls.
         /// </summary>
-        private static readonly Language _unknown = new Language((string)null);
+        private static readonly Language _unknown = new Language(null);
         private static readonly Language _english = new Language("en");
         private static readonly Language _spanish = new Language("es");
         private static readonly Language _french = new Language("fr");
