@@ -117,9 +117,9 @@ namespace Pelriren.Tests
             var prog = taxonomy.FindTaxonomy("PROG");
 
             Assert.Equal(new[] { "PROG", "DB" }, it.Children.Select(t => t.Id));
-            Assert.True(it.IsDescendantOf("WEB"));
-            Assert.False(prog.IsDescendantOf("DB"));
-            Assert.False(it.IsDescendantOf("NONE"));
+            Assert.True(it.IsAncestorOf("WEB"));
+            Assert.False(prog.IsAncestorOf("DB"));
+            Assert.False(it.IsAncestorOf("NONE"));
 
             Assert.True(prog.IsInTaxonomy("ASYNC"));
             Assert.True(it.IsInTaxonomy("ASYNC"));

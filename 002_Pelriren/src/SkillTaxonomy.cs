@@ -210,8 +210,7 @@ internal class SkillTaxonomy
     {
         get
         {
-            var count = ((Dictionary<string, Skill>)StringCipher.Get(mSkills)).Count;
-            return count;
+            return ((Dictionary<string, Skill>)StringCipher.Get(mSkills)).Count;
         }
     }
 
@@ -332,7 +331,7 @@ internal class SkillTaxonomy
         ICryptoTransform rt = null;
         CryptoStream cs = null;
         GZipStream gz = null;
-        bool wasZipped = false;
+        bool hasData = false;
 
 
         try
@@ -423,18 +422,18 @@ internal class SkillTaxonomy
                                     continue;
                                 }
 
-                                wasZipped = true;
+                                hasData = true;
                                 taxonomyId = values[0].Trim();
                                 parentId = values[1].Trim();
                                 name = values[2].Trim();
                             }
                             else
                             {
-                                if (wasZipped == false)
+                                if (hasData == false)
                                 {
                                     if (line.Length < 61) continue;
                                 }
-                                wasZipped = true;
+                                hasData = true;
                                 // A later line ends early when its last fields are empty; they read as blank.
                                 line = line.PadRight(61);
                                 parentId = line.Substring(0, 30).Trim();
@@ -472,7 +471,7 @@ internal class SkillTaxonomy
                 rijndael?.Clear();
         }
 
-        if (!wasZipped)
+        if (!hasData)
         {
             throw new Exception("There was no acceptable-formed data to load.");
         }
@@ -592,7 +591,7 @@ internal class SkillTaxonomy
         ICryptoTransform rt = null;
         CryptoStream cs = null;
         GZipStream gz = null;
-        bool wasZipped = false;
+        bool hasData = false;
 
         try
         {
@@ -691,7 +690,7 @@ internal class SkillTaxonomy
                                     continue;
                                 }
 
-                                wasZipped = true;
+                                hasData = true;
                                 skillId = values[0].Trim();
                                 parentSkillId = values[1].Trim();
                                 taxonomyId = values[2].Trim();
@@ -731,12 +730,12 @@ internal class SkillTaxonomy
                             }
                             else
                             {
-                                if (wasZipped == false)
+                                if (hasData == false)
                                 {
                                     if (line.Length < 151) continue;
                                 }
 
-                                wasZipped = true;
+                                hasData = true;
                                 // A later line ends early when its last fields are empty; they read as blank.
                                 line = line.PadRight(151);
                                 term = line.Substring(0, 60).Trim();
@@ -809,7 +808,7 @@ internal class SkillTaxonomy
                 rijndael?.Clear();
         }
 
-        if (wasZipped == false)
+        if (hasData == false)
         {
             throw new Exception("There was no acceptable-formed data to load.");
         }
@@ -820,7 +819,7 @@ internal class SkillTaxonomy
         }
     }
 
-    private bool DetectCsv(StreamReader sr, Stream fs, Boolean type)
+    private bool DetectCsv(StreamReader sr, Stream fs, Boolean isSkills)
     {
         var csvLines = 0;
 
@@ -829,7 +828,7 @@ internal class SkillTaxonomy
         string fieldId;
         int fieldMaxIndex;
 
-        if (type == true)
+        if (isSkills == true)
         {
             fieldId = "SkillId";
             fieldMaxIndex = 3;

@@ -133,7 +133,7 @@ internal class TaxonomyNode
     /// </summary>
     /// <param name="childTaxonomyId"></param>
     /// <returns></returns>
-    public bool IsDescendantOf(string childTaxonomyId)
+    public bool IsAncestorOf(string childTaxonomyId)
     {
         var tax = Root.FindTaxonomy(childTaxonomyId);
         if (tax == null)
