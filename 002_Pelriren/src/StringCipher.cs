@@ -8,7 +8,7 @@ using System.Text;
 
 internal static class StringCipher
 {
-	private static object _dictionaryLock;
+	private static Dictionary<int, object> _table;
 	private static int _key;  // key to dictionary
 	private static bool _useAesCryptoServiceProvider;
 
@@ -19,9 +19,8 @@ internal static class StringCipher
 
 	private static void Startup()
 	{
-		// The one dictionary is both the lock object and the table of stored objects, so every
-		// access casts it back to Dictionary<int, object>.
-		_dictionaryLock = new Dictionary<int, object>();
+		// The one dictionary is both the lock object and the table of stored objects.
+		_table = new Dictionary<int, object>();
 
 		// An unset, blank or unparsable setting leaves the flag false, so RijndaelManaged is the
 		// default; only a value that parses as true selects AesCryptoServiceProvider.
@@ -59,7 +58,7 @@ internal static class StringCipher
 		_key = Register(cryptoObject);
 	}
 
-	//store a object to the ramdom table and return the key value.
+	//store a object to the random table and return the key value.
 	public static int Register(object o)
 	{
 		Random r = new Random();
@@ -67,26 +66,26 @@ internal static class StringCipher
 		// Keys run from 1 to int.MaxValue - 1, so 0 and negative numbers never name a stored
 		// object; Unregister relies on this to ignore them.
 		int key = r.Next(1, int.MaxValue);
-		lock (_dictionaryLock)
+		lock (_table)
 		{
 			// Redraw until the key is free, so an existing entry is never overwritten.
-			while (((Dictionary<int, object>)_dictionaryLock).ContainsKey(key))
+			while (_table.ContainsKey(key))
 			{
 				key = r.Next(1, int.MaxValue);
 			}
-			((Dictionary<int, object>)_dictionaryLock).Add(key, o);
+			_table.Add(key, o);
 		}
 
 		return key;
 	}
 
-	//get stored object to the ramdom table.
+	//get stored object to the random table.
 	public static object Get(int key)
 	{
 		object o;
-		lock (_dictionaryLock)
+		lock (_table)
 		{
-			((Dictionary<int, object>)_dictionaryLock).TryGetValue(key, out o);
+			_table.TryGetValue(key, out o);
 		}
 		return o;
 	}
@@ -95,10 +94,10 @@ internal static class StringCipher
 	public static object Replace(int key, object value)
 	{
 		object o;
-		lock (_dictionaryLock)
+		lock (_table)
 		{
-			((Dictionary<int, object>)_dictionaryLock).TryGetValue(key, out o);
-			((Dictionary<int, object>)_dictionaryLock)[key] = value;
+			_table.TryGetValue(key, out o);
+			_table[key] = value;
 		}
 
 		return o;
@@ -108,9 +107,9 @@ internal static class StringCipher
 		// Zero and negative keys are never issued by Register, so there is nothing to remove.
 		if (key <= 0)
 			return;
-		lock (_dictionaryLock)
+		lock (_table)
 		{
-			((Dictionary<int, object>)_dictionaryLock).Remove(key);
+			_table.Remove(key);
 		}
 	}
 

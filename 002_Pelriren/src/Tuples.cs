@@ -54,7 +54,7 @@ internal struct Pair<T0, T1>
 }
 
 /// <summary>
-/// Tree-item tuple
+/// Three-item tuple
 /// </summary>
 /// <typeparam name="T0">Type of the first item</typeparam>
 /// <typeparam name="T1">Type of the second item</typeparam>
