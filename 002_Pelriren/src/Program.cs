@@ -21,7 +21,7 @@ static class Program
             Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
             // Fires only after normal probing fails to find an assembly.
-            AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(ResolveEmbeddedAssembly);
+            AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(ReportMissingAssembly);
             Application.Run(new Pelriren.SkillsEditor.MainForm());
         }
         catch (Exception e)
@@ -34,7 +34,7 @@ static class Program
     /// <summary>
     /// Reports a missing required assembly and exits
     /// </summary>
-    static private Assembly ResolveEmbeddedAssembly(object sender, ResolveEventArgs args)
+    static private Assembly ReportMissingAssembly(object sender, ResolveEventArgs args)
     {
         string assemblyName = new AssemblyName(args.Name).Name;
         // Only these two names end the process; any other name returns null and the load fails as

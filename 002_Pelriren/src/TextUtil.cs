@@ -2215,32 +2215,32 @@ internal static class TextUtil
     /// Разбивает текст на строки, удаляя символы разрыва строк.
     /// </summary>
     [NotNull]
-    public static List<string> SplitLines(string path)
+    public static List<string> SplitLines(string text)
     {
-        return SplitLines(path, false);
+        return SplitLines(text, false);
     }
 
     /// <summary>
     /// Разбивает текст на строки, удаляя символы разрыва строк.
     /// </summary>
-    /// <param name="path">Входной текст</param>
+    /// <param name="text">Входной текст</param>
     /// <param name="doTrim">Обрезать ли пробелы в каждой строке.</param>
     /// <returns>Строки данного текста.</returns>
     [NotNull]
-    public static List<string> SplitLines(string path, bool doTrim)
+    public static List<string> SplitLines(string text, bool doTrim)
     {
-        if (string.IsNullOrEmpty(path)) {
+        if (string.IsNullOrEmpty(text)) {
             return new List<string>(0);
         }
         // The capacity comes from CountLines. It is only an estimate, because that method counts
         // '\n' alone.
-        var lines    = new List<string>(CountLines(path));
+        var lines    = new List<string>(CountLines(text));
         var prevEnd  = 0;
         var offset   = 0;
-        var pathLen  = path.Length;
+        var textLength = text.Length;
         // Splits on every break form and treats a CR-LF pair as one break. For example, "a\r\nb\n"
         // gives "a", "b" and "".
-        while ((offset < pathLen) && (offset = path.IndexOfAny(LineBreakChars, offset)) >= 0) {
+        while ((offset < textLength) && (offset = text.IndexOfAny(LineBreakChars, offset)) >= 0) {
             // Границы строки без обрамляющих пробелов
             var realStart = prevEnd;
             var realEnd   = offset;
@@ -2248,28 +2248,28 @@ internal static class TextUtil
                 // With trimming, whitespace is removed from both ends of the line. If the line is
                 // all whitespace, realStart passes realEnd and the line is added as empty.
                 while (realStart <= realEnd) {
-                    if (!char.IsWhiteSpace(path[realStart])) {
+                    if (!char.IsWhiteSpace(text[realStart])) {
                         break;
                     }
                     ++realStart;
                 }
                 while (realStart < realEnd) {
-                    if (!char.IsWhiteSpace(path[realEnd - 1])) {
+                    if (!char.IsWhiteSpace(text[realEnd - 1])) {
                         break;
                     }
                     --realEnd;
                 }
             }
 
-            lines.Add(realStart > realEnd ? string.Empty : path.Substring(realStart, realEnd - realStart));
+            lines.Add(realStart > realEnd ? string.Empty : text.Substring(realStart, realEnd - realStart));
             // Пропустить '\n', следующий за '\r'
-            if (path[offset++] == '\r' && offset < pathLen && path[offset] == '\n')
+            if (text[offset++] == '\r' && offset < textLength && text[offset] == '\n')
                 offset++;
             prevEnd = offset;
         }
 
-        if (prevEnd < pathLen) {
-            var leftover = path.Substring(prevEnd);
+        if (prevEnd < textLength) {
+            var leftover = text.Substring(prevEnd);
             if (doTrim) {
                 leftover = leftover.Trim();
             }

@@ -20,9 +20,9 @@ namespace Pelriren.SkillsEditor
 		private const string Datatype = "Skills";
 		private string _selectedAccountName;
 		private string _selectedAccountCulture;
-		private string _fileName1;
-		private string _fileName2;
-		private ParsingService.Data[] _rtfStuff;
+		private string _taxonomiesFile;
+		private string _skillsFile;
+		private ParsingService.Data[] _dataList;
 		private readonly string _urlUs = ConfigurationManager.AppSettings["ParsingService.Urls"] != null
 			? ConfigurationManager.AppSettings["ParsingService.Urls"].Split(';')[0]
 			: "https://us.textapi.example/ParsingService.asmx";
@@ -110,10 +110,10 @@ namespace Pelriren.SkillsEditor
 		{
 			if (e.RowIndex != -1)
 			{
-				string value1 = dataGridView1.Rows[e.RowIndex].Cells[1].Value.ToString();
-				string value2 = dataGridView1.Rows[e.RowIndex].Cells[3].Value.ToString();
+				string dataName = dataGridView1.Rows[e.RowIndex].Cells[1].Value.ToString();
+				string culture = dataGridView1.Rows[e.RowIndex].Cells[3].Value.ToString();
 
-				OpenAccount(value1, value2);
+				OpenAccount(dataName, culture);
 			}
 		}
 
@@ -234,36 +234,36 @@ namespace Pelriren.SkillsEditor
 				case 1:
 					if (_sorted)
 					{
-						dataGridView1.DataSource = _rtfStuff.OrderBy(c => c.Name).ToArray();
+						dataGridView1.DataSource = _dataList.OrderBy(c => c.Name).ToArray();
 						_sorted = false;
 					}
 					else
 					{
-						dataGridView1.DataSource = _rtfStuff.OrderByDescending(c => c.Name).ToArray();
+						dataGridView1.DataSource = _dataList.OrderByDescending(c => c.Name).ToArray();
 						_sorted = true;
 					}
 					break;
 				case 3:
 					if (_sorted)
 					{
-						dataGridView1.DataSource = _rtfStuff.OrderBy(c => c.Culture).ToArray();
+						dataGridView1.DataSource = _dataList.OrderBy(c => c.Culture).ToArray();
 						_sorted = false;
 					}
 					else
 					{
-						dataGridView1.DataSource = _rtfStuff.OrderByDescending(c => c.Culture).ToArray();
+						dataGridView1.DataSource = _dataList.OrderByDescending(c => c.Culture).ToArray();
 						_sorted = true;
 					}
 					break;
 				case 4:
 					if (_sorted)
 					{
-						dataGridView1.DataSource = _rtfStuff.OrderBy(c => DateTime.Parse(c.Timestamp)).ToArray();
+						dataGridView1.DataSource = _dataList.OrderBy(c => DateTime.Parse(c.Timestamp)).ToArray();
 						_sorted = false;
 					}
 					else
 					{
-						dataGridView1.DataSource = _rtfStuff.OrderByDescending(c => DateTime.Parse(c.Timestamp)).ToArray();
+						dataGridView1.DataSource = _dataList.OrderByDescending(c => DateTime.Parse(c.Timestamp)).ToArray();
 						_sorted = true;
 					}
 					break;
@@ -357,22 +357,22 @@ namespace Pelriren.SkillsEditor
 				}
 				// these file names are only used to remember the file name that was last selected for importing or exporting skills
 				//also ensuring one of the sdf files is loaded
-				string ofName1 = $"{name}-taxonomies.{culture}.sdf";
-				string ofName2 = $"{name}-skills.{culture}.sdf";
+				string taxonomiesFileName = $"{name}-taxonomies.{culture}.sdf";
+				string skillsFileName = $"{name}-skills.{culture}.sdf";
 				// Save passes overwrite true and keeps the file names the editor already has; Save
 				// As builds new names such as "Core-taxonomies.en.sdf" from the name and culture.
 				if (overwrite)
 				{
 					if (!String.IsNullOrEmpty(parent.TaxonomiesFileName))
-						ofName1 = parent.TaxonomiesFileName;
+						taxonomiesFileName = parent.TaxonomiesFileName;
 					if (!String.IsNullOrEmpty(parent.SkillsFileName))
-						ofName2 = parent.SkillsFileName;
+						skillsFileName = parent.SkillsFileName;
 				}
-				SetFilenames(ofName1, ofName2);
+				SetFilenames(taxonomiesFileName, skillsFileName);
 
 				// The editor's current lists are written to disk first, because the upload below
 				// reads them back from files.
-				parent.SaveTo(_fileName1, _fileName2, MainForm.SaveFormat.PelrirenDataFormat);
+				parent.SaveTo(_taxonomiesFile, _skillsFile, MainForm.SaveFormat.PelrirenDataFormat);
 
 				//get current encoding of sdf(if text/utf8(we know format is text/bas64 already) we know the data in MainForm needs to be B64 encoded)
 				bool hasEncoding;
@@ -419,7 +419,7 @@ namespace Pelriren.SkillsEditor
 						msg += " It may take up to 24 hours for your change to persist across all servers. However, you can create a new skills list to begin using the list immediately.";
 					MessageBox.Show(msg, "Pelriren Skills Editor", MessageBoxButtons.OK, MessageBoxIcon.Information);
 					//reference this from previously opened instance and import from set files
-					parent.GetDataFromFiles(_fileName1, _fileName2);
+					parent.GetDataFromFiles(_taxonomiesFile, _skillsFile);
 					SaveSettings();
 					Close();
 				}
@@ -445,9 +445,9 @@ namespace Pelriren.SkillsEditor
 			Cursor = Cursors.WaitCursor;
 			try
 			{
-				string fileName1 = $"{name}-taxonomies.{culture}.sdf";
-				string fileName2 = $"{name}-skills.{culture}.sdf";
-				SetFilenames(fileName1, fileName2);
+				string taxonomiesFileName = $"{name}-taxonomies.{culture}.sdf";
+				string skillsFileName = $"{name}-skills.{culture}.sdf";
+				SetFilenames(taxonomiesFileName, skillsFileName);
 
 				// in case they logged into a different cluster retrying once if AuthenticationFailed is returned
 				bool retried = false;
@@ -483,9 +483,9 @@ namespace Pelriren.SkillsEditor
 					if (content1.StartsWith(Base64Prefix, StringComparison.OrdinalIgnoreCase) && content2.StartsWith(Base64Prefix, StringComparison.OrdinalIgnoreCase))
 					{
 						string base64 = content1.Remove(0, Base64Prefix.Length);
-						File.WriteAllBytes(_fileName1, Convert.FromBase64String(base64));
+						File.WriteAllBytes(_taxonomiesFile, Convert.FromBase64String(base64));
 						base64 = content2.Remove(0, Base64Prefix.Length);
-						File.WriteAllBytes(_fileName2, Convert.FromBase64String(base64));
+						File.WriteAllBytes(_skillsFile, Convert.FromBase64String(base64));
 					}
 					else
 					{
@@ -493,9 +493,9 @@ namespace Pelriren.SkillsEditor
 						// remaining line is written with the writer's newline.
 						var file1 = content1.Split(new[] { "\n" }, StringSplitOptions.None);
 						var file2 = content2.Split(new[] { "\n" }, StringSplitOptions.None);
-						using (var sw1 = new StreamWriter(_fileName1))
+						using (var sw1 = new StreamWriter(_taxonomiesFile))
 						{
-							using (var sw2 = new StreamWriter(_fileName2))
+							using (var sw2 = new StreamWriter(_skillsFile))
 							{
 								foreach (var item in file1)
 								{
@@ -515,7 +515,7 @@ namespace Pelriren.SkillsEditor
 				// If the main form is not open, the downloaded files stay on disk and nothing is
 				// loaded.
 				var parent = Application.OpenForms["MainForm"] as MainForm;
-				parent?.GetDataFromFiles(_fileName1, _fileName2);
+				parent?.GetDataFromFiles(_taxonomiesFile, _skillsFile);
 			}
 			catch (Exception ex)
 			{
@@ -532,15 +532,15 @@ namespace Pelriren.SkillsEditor
 		/// <summary>
 		/// The folder and the stored paths are both under Application.StartupPath.
 		/// </summary>
-		private void SetFilenames(string fileName1, string fileName2)
+		private void SetFilenames(string taxonomiesFileName, string skillsFileName)
 		{
 			var folder = Path.Combine(Application.StartupPath, _dataDir);
 			if (!Directory.Exists(folder))
 			{
 				Directory.CreateDirectory(folder);
 			}
-			_fileName1 = Path.Combine(folder, fileName1);
-			_fileName2 = Path.Combine(folder, fileName2);
+			_taxonomiesFile = Path.Combine(folder, taxonomiesFileName);
+			_skillsFile = Path.Combine(folder, skillsFileName);
 		}
 
 		private void GetServiceData()
@@ -574,23 +574,23 @@ namespace Pelriren.SkillsEditor
 					btnSave.Enabled = false;
 					btnOpen.Enabled = false;
 					btnDelete.Enabled = false;
-					_rtfStuff = new ParsingService.Data[0];
+					_dataList = new ParsingService.Data[0];
 					dataGridView1.DataSource = null;
 				}
 				else
 				{
 					// The list is kept sorted by name, so the first click on a column header, with
 					// _sorted starting true, gives ascending order.
-					_rtfStuff = result.DataList.OrderBy(c => c.Name).ToArray();
+					_dataList = result.DataList.OrderBy(c => c.Name).ToArray();
 
-					foreach (var item in _rtfStuff)
+					foreach (var item in _dataList)
 					{
 						// Timestamp is replaced in place by a local short date and time string, which
 						// sorting on column 4 parses back into a date.
 						var temp = DateTime.Parse(item.Timestamp).ToLocalTime();
 						item.Timestamp = temp.ToShortDateString() + " " + temp.ToShortTimeString();
 					}
-					dataGridView1.DataSource = _rtfStuff;
+					dataGridView1.DataSource = _dataList;
 					SelectDataGridViewCells();
 				}
 
