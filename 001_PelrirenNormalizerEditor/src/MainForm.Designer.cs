@@ -57,7 +57,7 @@ partial class MainForm
         this.dgvNormalizationData.Size = new System.Drawing.Size(766, 581);
         this.dgvNormalizationData.TabIndex = 0;
         this.dgvNormalizationData.Visible = false;
-        this.dgvNormalizationData.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dataGridView1_CellMouseDown);
+        this.dgvNormalizationData.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgvNormalizationData_CellMouseDown);
         this.dgvNormalizationData.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvNormalizationData_CellValueChanged);
         this.dgvNormalizationData.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dgvNormalizationData_KeyDown);
         // 

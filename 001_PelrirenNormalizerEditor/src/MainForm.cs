@@ -642,7 +642,7 @@ public partial class MainForm : Form
     /// A context menu is built on each right-click over a data row and attached to the grid, and the
     /// one it replaces is disposed. Clicks on header row -1 are ignored.
     /// </summary>
-    private void dataGridView1_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
+    private void dgvNormalizationData_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
     {
         if (e.Button != MouseButtons.Right || e.RowIndex == -1)
         {

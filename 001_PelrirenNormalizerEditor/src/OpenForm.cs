@@ -18,7 +18,7 @@ namespace Pelriren.Normalizer.Editor
 		                                               ?? "Pelriren.Normalizer.Editor.Data";
 
 		// Private Controls
-		private IContainer _normalizerEditorComponents;
+		private IContainer _components;
 		private Button     _buttonCancel;
 		private Button     _buttonOK;
 		private Panel      _panelCustom;
@@ -100,9 +100,9 @@ namespace Pelriren.Normalizer.Editor
 		{
 			// Disposes designer-owned components only on explicit disposal, never from the
 			// finalizer.
-			if(disposing && (_normalizerEditorComponents != null))
+			if(disposing && (_components != null))
 			{
-				_normalizerEditorComponents.Dispose();
+				_components.Dispose();
 			}
 
 			base.Dispose(disposing);

@@ -191,7 +191,7 @@ namespace Pelriren.Normalizer.Editor
 			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
 			this.Name = "SaasForm";
 			this.Text = "Pelriren Normalization Editor - SaaS Normalizer Data";
-			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.form1_Closing);
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.SaasForm_FormClosing);
 			this.Load += new System.EventHandler(this.OnLoad);
 			((System.ComponentModel.ISupportInitialize)(this.dgvAccountSettings)).EndInit();
 			this.ResumeLayout(false);

@@ -36,7 +36,7 @@ namespace Pelriren.Normalizer.Editor
 		/// flips it after an AuthenticationError.
 		/// </summary>
 		private bool isNAEndpoint;
-		private bool sortByName = true;
+		private bool sortAscending = true;
 		private const string normalizerChoice = @"Normalizer";
 		private string normalizerName;
 		private string normalizerCulture;
@@ -50,7 +50,7 @@ namespace Pelriren.Normalizer.Editor
 			InitializeComponent();
 		}
 
-		private void form1_Closing(object sender, FormClosingEventArgs e)
+		private void SaasForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			// Saves the account ID and key on every close, whether or not they were used.
 			SaveProfile();
@@ -229,41 +229,41 @@ namespace Pelriren.Normalizer.Editor
 			switch (columnId)
 			{
 				case 1:
-					if (sortByName)
+					if (sortAscending)
 					{
 						this.dgvAccountSettings.DataSource = dataList.OrderBy(data => data.Name).ToArray();
-						sortByName = false;
+						sortAscending = false;
 					}
 					else
 					{
 						this.dgvAccountSettings.DataSource = dataList.OrderByDescending(data => data.Name).ToArray();
-						sortByName = true;
+						sortAscending = true;
 					}
 
 					break;
 				case 3:
-					if (sortByName)
+					if (sortAscending)
 					{
 						this.dgvAccountSettings.DataSource = dataList.OrderBy(data => data.Culture).ToArray();
-						sortByName = false;
+						sortAscending = false;
 					}
 					else
 					{
 						this.dgvAccountSettings.DataSource = dataList.OrderByDescending(data => data.Culture).ToArray();
-						sortByName = true;
+						sortAscending = true;
 					}
 
 					break;
 				case 4:
-					if (sortByName)
+					if (sortAscending)
 					{
 						this.dgvAccountSettings.DataSource = dataList.OrderBy(data => DateTime.Parse(data.Timestamp)).ToArray();
-						sortByName = false;
+						sortAscending = false;
 					}
 					else
 					{
 						this.dgvAccountSettings.DataSource = dataList.OrderByDescending(data => DateTime.Parse(data.Timestamp)).ToArray();
-						sortByName = true;
+						sortAscending = true;
 					}
 
 					break;
@@ -299,16 +299,16 @@ namespace Pelriren.Normalizer.Editor
 
 				bool hasAlreadyTriedSwapping = false;
 				SetDataResult setDataResult;
-				Services comp;
+				Services service;
 				ListDataResult result;
 
 				// Tries the current endpoint, then the other one at most once if the account is
 				// not recognised there. Any other SubCode ends the loop at once.
 				while (true)
 				{
-					comp = GetService();
+					service = GetService();
 
-					result = comp.ListData(normalizerChoice, this.txtAccountId.Text, this.txtServiceKey.Text);
+					result = service.ListData(normalizerChoice, this.txtAccountId.Text, this.txtServiceKey.Text);
 
 					if (result.SubCode.Equals(@"AuthenticationError", StringComparison.OrdinalIgnoreCase) && !hasAlreadyTriedSwapping)
 					{
@@ -376,7 +376,7 @@ namespace Pelriren.Normalizer.Editor
 
 				// Reuses the proxy from the ListData loop, so the upload goes to whichever
 				// endpoint last answered.
-				setDataResult = comp.SetData(setDataRequest, this.txtAccountId.Text, this.txtServiceKey.Text);
+				setDataResult = service.SetData(setDataRequest, this.txtAccountId.Text, this.txtServiceKey.Text);
 
 				if (setDataResult.Code.Equals(@"Success", StringComparison.OrdinalIgnoreCase))
 				{

@@ -18,7 +18,7 @@ namespace Pelriren.Normalizer.Editor
 		private readonly MainForm _mainForm = Application.OpenForms["MainForm"] as MainForm;
 
 		// Private Controls
-		private IContainer _normalizerEditorComponents;
+		private IContainer _components;
 		private Button     _buttonCancel;
 		private Button     _buttonOK;
 		private Label      _labelName;
@@ -138,9 +138,9 @@ namespace Pelriren.Normalizer.Editor
 		// Overridden Methods
 		protected override void Dispose(Boolean disposing)
 		{
-			if(disposing && (_normalizerEditorComponents != null))
+			if(disposing && (_components != null))
 			{
-				_normalizerEditorComponents.Dispose();
+				_components.Dispose();
 			}
 
 			base.Dispose(disposing);
