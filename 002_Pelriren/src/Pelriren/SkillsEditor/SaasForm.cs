@@ -30,9 +30,9 @@ namespace Pelriren.SkillsEditor
 			? ConfigurationManager.AppSettings["ParsingService.Urls"].Split(';')[1]
 			: "https://eu.textapi.example/ParsingService.asmx";
 		private readonly string _dataDir = ConfigurationManager.AppSettings["DefaultDataDirectory"] ?? "Pelriren.SkillsEditor.Data";
-		private bool _sorted = true;
+		private bool _sortAscending = true;
 		private System.ComponentModel.IContainer components;
-		private System.Windows.Forms.DataGridView dataGridView1;
+		private System.Windows.Forms.DataGridView dgvAccountSettings;
 		private System.Windows.Forms.TextBox txtServiceKey;
 		private System.Windows.Forms.Label label3;
 		private System.Windows.Forms.TextBox txtAccountId;
@@ -88,9 +88,9 @@ namespace Pelriren.SkillsEditor
 		/// </summary>
 		private void UnSelectFormRow()
 		{
-			for (int i = 0; i < dataGridView1.Rows.Count; i++)
+			for (int i = 0; i < dgvAccountSettings.Rows.Count; i++)
 			{
-				dataGridView1.Rows[i].Selected = false;
+				dgvAccountSettings.Rows[i].Selected = false;
 			}
 			btnDelete.Enabled = false;
 			btnOpen.Enabled = false;
@@ -106,12 +106,12 @@ namespace Pelriren.SkillsEditor
 			}
 		}
 
-		private void dataGridView1_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+		private void dgvAccountSettings_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
 		{
 			if (e.RowIndex != -1)
 			{
-				string dataName = dataGridView1.Rows[e.RowIndex].Cells[1].Value.ToString();
-				string culture = dataGridView1.Rows[e.RowIndex].Cells[3].Value.ToString();
+				string dataName = dgvAccountSettings.Rows[e.RowIndex].Cells[1].Value.ToString();
+				string culture = dgvAccountSettings.Rows[e.RowIndex].Cells[3].Value.ToString();
 
 				OpenAccount(dataName, culture);
 			}
@@ -128,21 +128,21 @@ namespace Pelriren.SkillsEditor
 				DialogResult result = MessageBox.Show("Are you sure you want to delete the list '" + _selectedAccountName + "' for culture '" + _selectedAccountCulture + "' from your SaaS account?", "Pelriren Skills Editor", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 				if (result == DialogResult.Yes)
 					DeleteData(_selectedAccountName, _selectedAccountCulture);
-				dataGridView1.ContextMenuStrip.Visible = false;
+				dgvAccountSettings.ContextMenuStrip.Visible = false;
 			}
 		}
 
 		private void MiOpen_MouseDown(object sender, EventArgs e)
 		{
 			OpenAccount(_selectedAccountName, _selectedAccountCulture);
-			dataGridView1.ContextMenuStrip.Visible = false;
+			dgvAccountSettings.ContextMenuStrip.Visible = false;
 		}
 
 		/// <summary>
 		/// A new menu is built on each right-click on a row, and the one it replaces is disposed.
 		/// The row's name and culture are stored for the Open and Delete items.
 		/// </summary>
-		private void dataGridView1_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
+		private void dgvAccountSettings_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
 		{
 			if (e.Button == MouseButtons.Right && e.RowIndex != -1)
 			{
@@ -152,15 +152,15 @@ namespace Pelriren.SkillsEditor
 				miDelete.MouseDown += MiDelete_MouseDown;
 				miOpen.MouseDown += MiOpen_MouseDown;
 				cms.Items.AddRange(new ToolStripItem[] { miOpen, miDelete });
-				dataGridView1.ContextMenuStrip?.Dispose();
-				dataGridView1.ContextMenuStrip = cms;
-				_selectedAccountName = dataGridView1.Rows[e.RowIndex].Cells[1].Value.ToString();
-				_selectedAccountCulture = dataGridView1.Rows[e.RowIndex].Cells[3].Value.ToString();
-				for (int i = 0; i < dataGridView1.Rows.Count; i++)
+				dgvAccountSettings.ContextMenuStrip?.Dispose();
+				dgvAccountSettings.ContextMenuStrip = cms;
+				_selectedAccountName = dgvAccountSettings.Rows[e.RowIndex].Cells[1].Value.ToString();
+				_selectedAccountCulture = dgvAccountSettings.Rows[e.RowIndex].Cells[3].Value.ToString();
+				for (int i = 0; i < dgvAccountSettings.Rows.Count; i++)
 				{
-					dataGridView1.Rows[i].Selected = false;
+					dgvAccountSettings.Rows[i].Selected = false;
 				}
-				dataGridView1.Rows[e.RowIndex].Selected = true;
+				dgvAccountSettings.Rows[e.RowIndex].Selected = true;
 			}
 		}
 
@@ -171,14 +171,14 @@ namespace Pelriren.SkillsEditor
 		{
 			if (HasValidCredentials())
 			{
-				string dataName = dataGridView1.Rows[dataGridView1.CurrentCell.RowIndex].Cells[1].Value.ToString();
-				string culture = dataGridView1.Rows[dataGridView1.CurrentCell.RowIndex].Cells[3].Value.ToString();
+				string dataName = dgvAccountSettings.Rows[dgvAccountSettings.CurrentCell.RowIndex].Cells[1].Value.ToString();
+				string culture = dgvAccountSettings.Rows[dgvAccountSettings.CurrentCell.RowIndex].Cells[3].Value.ToString();
 
 				OpenAccount(dataName, culture);
 			}
 		}
 
-		private void dataGridView1_CellClick(object sender, DataGridViewCellEventArgs e)
+		private void dgvAccountSettings_CellClick(object sender, DataGridViewCellEventArgs e)
 		{
 			btnOpen.Enabled = true;
 			btnDelete.Enabled = true;
@@ -189,8 +189,8 @@ namespace Pelriren.SkillsEditor
 		{
 			if (HasValidCredentials())
 			{
-				string dataName = dataGridView1.Rows[dataGridView1.CurrentCell.RowIndex].Cells[1].Value.ToString();
-				string culture = dataGridView1.Rows[dataGridView1.CurrentCell.RowIndex].Cells[3].Value.ToString();
+				string dataName = dgvAccountSettings.Rows[dgvAccountSettings.CurrentCell.RowIndex].Cells[1].Value.ToString();
+				string culture = dgvAccountSettings.Rows[dgvAccountSettings.CurrentCell.RowIndex].Cells[3].Value.ToString();
 
 				SetSkillsData(dataName, culture, true);
 			}
@@ -209,8 +209,8 @@ namespace Pelriren.SkillsEditor
 		{
 			if (HasValidCredentials())
 			{
-				string dataName = dataGridView1.Rows[dataGridView1.CurrentCell.RowIndex].Cells[1].Value.ToString();
-				string culture = dataGridView1.Rows[dataGridView1.CurrentCell.RowIndex].Cells[3].Value.ToString();
+				string dataName = dgvAccountSettings.Rows[dgvAccountSettings.CurrentCell.RowIndex].Cells[1].Value.ToString();
+				string culture = dgvAccountSettings.Rows[dgvAccountSettings.CurrentCell.RowIndex].Cells[3].Value.ToString();
 
 				DialogResult result = MessageBox.Show("Are you sure you want to delete the list '" + dataName + "' for culture '" + culture + "' from your SaaS account?", "Pelriren Skills Editor", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 				if (result == DialogResult.Yes)
@@ -224,47 +224,47 @@ namespace Pelriren.SkillsEditor
 		}
 
 		/// <summary>
-		/// Only Name (1), Culture (3) and Timestamp (4) sort; one _sorted flag is shared, so a
+		/// Only Name (1), Culture (3) and Timestamp (4) sort; one _sortAscending flag is shared, so a
 		/// click on a different column continues the alternation rather than starting ascending.
 		/// </summary>
-		private void dataGridView1_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+		private void dgvAccountSettings_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
 		{
 			switch (e.ColumnIndex)
 			{
 				case 1:
-					if (_sorted)
+					if (_sortAscending)
 					{
-						dataGridView1.DataSource = _dataList.OrderBy(c => c.Name).ToArray();
-						_sorted = false;
+						dgvAccountSettings.DataSource = _dataList.OrderBy(c => c.Name).ToArray();
+						_sortAscending = false;
 					}
 					else
 					{
-						dataGridView1.DataSource = _dataList.OrderByDescending(c => c.Name).ToArray();
-						_sorted = true;
+						dgvAccountSettings.DataSource = _dataList.OrderByDescending(c => c.Name).ToArray();
+						_sortAscending = true;
 					}
 					break;
 				case 3:
-					if (_sorted)
+					if (_sortAscending)
 					{
-						dataGridView1.DataSource = _dataList.OrderBy(c => c.Culture).ToArray();
-						_sorted = false;
+						dgvAccountSettings.DataSource = _dataList.OrderBy(c => c.Culture).ToArray();
+						_sortAscending = false;
 					}
 					else
 					{
-						dataGridView1.DataSource = _dataList.OrderByDescending(c => c.Culture).ToArray();
-						_sorted = true;
+						dgvAccountSettings.DataSource = _dataList.OrderByDescending(c => c.Culture).ToArray();
+						_sortAscending = true;
 					}
 					break;
 				case 4:
-					if (_sorted)
+					if (_sortAscending)
 					{
-						dataGridView1.DataSource = _dataList.OrderBy(c => DateTime.Parse(c.Timestamp)).ToArray();
-						_sorted = false;
+						dgvAccountSettings.DataSource = _dataList.OrderBy(c => DateTime.Parse(c.Timestamp)).ToArray();
+						_sortAscending = false;
 					}
 					else
 					{
-						dataGridView1.DataSource = _dataList.OrderByDescending(c => DateTime.Parse(c.Timestamp)).ToArray();
-						_sorted = true;
+						dgvAccountSettings.DataSource = _dataList.OrderByDescending(c => DateTime.Parse(c.Timestamp)).ToArray();
+						_sortAscending = true;
 					}
 					break;
 				default:
@@ -575,23 +575,23 @@ namespace Pelriren.SkillsEditor
 					btnOpen.Enabled = false;
 					btnDelete.Enabled = false;
 					_dataList = new ParsingService.Data[0];
-					dataGridView1.DataSource = null;
+					dgvAccountSettings.DataSource = null;
 				}
 				else
 				{
 					// The list is kept sorted by name, so the first click on a column header, with
-					// _sorted starting true, gives ascending order.
+					// _sortAscending starting true, gives ascending order.
 					_dataList = result.DataList.OrderBy(c => c.Name).ToArray();
 
 					foreach (var item in _dataList)
 					{
 						// Timestamp is replaced in place by a local short date and time string, which
 						// sorting on column 4 parses back into a date.
-						var temp = DateTime.Parse(item.Timestamp).ToLocalTime();
-						item.Timestamp = temp.ToShortDateString() + " " + temp.ToShortTimeString();
+						var asLocalTime = DateTime.Parse(item.Timestamp).ToLocalTime();
+						item.Timestamp = asLocalTime.ToShortDateString() + " " + asLocalTime.ToShortTimeString();
 					}
-					dataGridView1.DataSource = _dataList;
-					SelectDataGridViewCells();
+					dgvAccountSettings.DataSource = _dataList;
+					PrepareDataGrid();
 				}
 
 			}
@@ -653,20 +653,20 @@ namespace Pelriren.SkillsEditor
 		/// Columns 0 and 2 are hidden; the handlers read the name from cell 1 and the culture from
 		/// cell 3, so the bound Data property order must keep those positions.
 		/// </summary>
-		private void SelectDataGridViewCells()
+		private void PrepareDataGrid()
 		{
-			dataGridView1.Columns[0].Visible = false;
-			dataGridView1.Columns[2].Visible = false;
-			//set and sort dataGridView1 columns
-			dataGridView1.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells;
-			dataGridView1.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells;
-			dataGridView1.Columns[4].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-			dataGridView1.Columns[1].SortMode = DataGridViewColumnSortMode.Automatic;
-			dataGridView1.Columns[3].SortMode = DataGridViewColumnSortMode.Automatic;
-			dataGridView1.Columns[4].SortMode = DataGridViewColumnSortMode.Automatic;
-			for (int i = 0; i < dataGridView1.Rows.Count; i++)
+			dgvAccountSettings.Columns[0].Visible = false;
+			dgvAccountSettings.Columns[2].Visible = false;
+			//set and sort dgvAccountSettings columns
+			dgvAccountSettings.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells;
+			dgvAccountSettings.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells;
+			dgvAccountSettings.Columns[4].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+			dgvAccountSettings.Columns[1].SortMode = DataGridViewColumnSortMode.Automatic;
+			dgvAccountSettings.Columns[3].SortMode = DataGridViewColumnSortMode.Automatic;
+			dgvAccountSettings.Columns[4].SortMode = DataGridViewColumnSortMode.Automatic;
+			for (int i = 0; i < dgvAccountSettings.Rows.Count; i++)
 			{
-				dataGridView1.Rows[i].Selected = false;
+				dgvAccountSettings.Rows[i].Selected = false;
 			}
 		}
 
@@ -711,7 +711,7 @@ namespace Pelriren.SkillsEditor
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SaasForm));
-			this.dataGridView1 = new System.Windows.Forms.DataGridView();
+			this.dgvAccountSettings = new System.Windows.Forms.DataGridView();
 			this.txtServiceKey = new System.Windows.Forms.TextBox();
 			this.label3 = new System.Windows.Forms.Label();
 			this.txtAccountId = new System.Windows.Forms.TextBox();
@@ -724,28 +724,28 @@ namespace Pelriren.SkillsEditor
 			this.btnSaveAs = new System.Windows.Forms.Button();
 			this.btnDelete = new System.Windows.Forms.Button();
 			this.btnClose = new System.Windows.Forms.Button();
-			((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.dgvAccountSettings)).BeginInit();
 			this.SuspendLayout();
 			// 
-			// dataGridView1
+			// dgvAccountSettings
 			// 
-			this.dataGridView1.AllowUserToAddRows = false;
-			this.dataGridView1.AllowUserToDeleteRows = false;
-			this.dataGridView1.AllowUserToOrderColumns = true;
-			this.dataGridView1.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
-			this.dataGridView1.AutoSizeRowsMode = System.Windows.Forms.DataGridViewAutoSizeRowsMode.DisplayedCells;
-			this.dataGridView1.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
-			this.dataGridView1.Location = new System.Drawing.Point(11, 106);
-			this.dataGridView1.MultiSelect = false;
-			this.dataGridView1.Name = "dgvAccountSettings";
-			this.dataGridView1.ReadOnly = true;
-			this.dataGridView1.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-			this.dataGridView1.Size = new System.Drawing.Size(580, 251);
-			this.dataGridView1.TabIndex = 3;
-			this.dataGridView1.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView1_CellClick);
-			this.dataGridView1.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView1_CellDoubleClick);
-			this.dataGridView1.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dataGridView1_CellMouseDown);
-			this.dataGridView1.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dataGridView1_ColumnHeaderMouseClick);
+			this.dgvAccountSettings.AllowUserToAddRows = false;
+			this.dgvAccountSettings.AllowUserToDeleteRows = false;
+			this.dgvAccountSettings.AllowUserToOrderColumns = true;
+			this.dgvAccountSettings.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
+			this.dgvAccountSettings.AutoSizeRowsMode = System.Windows.Forms.DataGridViewAutoSizeRowsMode.DisplayedCells;
+			this.dgvAccountSettings.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+			this.dgvAccountSettings.Location = new System.Drawing.Point(11, 106);
+			this.dgvAccountSettings.MultiSelect = false;
+			this.dgvAccountSettings.Name = "dgvAccountSettings";
+			this.dgvAccountSettings.ReadOnly = true;
+			this.dgvAccountSettings.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+			this.dgvAccountSettings.Size = new System.Drawing.Size(580, 251);
+			this.dgvAccountSettings.TabIndex = 3;
+			this.dgvAccountSettings.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvAccountSettings_CellClick);
+			this.dgvAccountSettings.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvAccountSettings_CellDoubleClick);
+			this.dgvAccountSettings.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgvAccountSettings_CellMouseDown);
+			this.dgvAccountSettings.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgvAccountSettings_ColumnHeaderMouseClick);
 			// 
 			// txtServiceKey
 			// 
@@ -878,7 +878,7 @@ namespace Pelriren.SkillsEditor
 			this.Controls.Add(this.label4);
 			this.Controls.Add(this.label1);
 			this.Controls.Add(this.BtnListData);
-			this.Controls.Add(this.dataGridView1);
+			this.Controls.Add(this.dgvAccountSettings);
 			this.Controls.Add(this.txtServiceKey);
 			this.Controls.Add(this.label3);
 			this.Controls.Add(this.txtAccountId);
@@ -892,7 +892,7 @@ namespace Pelriren.SkillsEditor
 			this.Text = "Pelriren Skills Editor - SaaS Skills Data";
 			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.SaasDialogForm_FormClosing);
 			this.Load += new System.EventHandler(this.SaasDialogForm_Load);
-			((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.dgvAccountSettings)).EndInit();
 			this.ResumeLayout(false);
 			this.PerformLayout();
 
