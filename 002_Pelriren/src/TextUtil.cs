@@ -973,16 +973,16 @@ internal static class TextUtil
     /// <param name="str">Входной текст.</param>
     /// <param name="ch">Символ для поиска.</param>
     /// <param name="startIndex">Позиция, с которой начинается поиск.</param>
-    /// <param name="ch2">Варианты символа ch в обоих регистрах (или null).</param>
+    /// <param name="caseVariants">Варианты символа ch в обоих регистрах (или null).</param>
     /// <returns>Первый индекс символа ch.</returns>
-    public static int IndexOfCharAnyCase(string str, char ch, int startIndex, out char[] ch2)
+    public static int IndexOfCharAnyCase(string str, char ch, int startIndex, out char[] caseVariants)
     {
         if (str == null) {
-            ch2 = null;
+            caseVariants = null;
             return (-1);
         }
-        ch2 = CaseVariants(ch);
-        return (ch2 != null) ? str.IndexOfAny(ch2, startIndex) : str .IndexOf(ch, startIndex);
+        caseVariants = CaseVariants(ch);
+        return (caseVariants != null) ? str.IndexOfAny(caseVariants, startIndex) : str .IndexOf(ch, startIndex);
     }
 
     /// <summary>
@@ -1009,16 +1009,16 @@ internal static class TextUtil
     /// <param name="ch">Символ для поиска.</param>
     /// <param name="startIndex">Позиция, с которой начинается поиск.</param>
     /// <param name="count">Количество символов для поиска.</param>
-    /// <param name="ch2">Варианты символа ch в обоих регистрах (или null).</param>
+    /// <param name="caseVariants">Варианты символа ch в обоих регистрах (или null).</param>
     /// <returns>Первый индекс символа ch.</returns>
-    public static int IndexOfCharAnyCase(string str, char ch, int startIndex, int count, out char[] ch2)
+    public static int IndexOfCharAnyCase(string str, char ch, int startIndex, int count, out char[] caseVariants)
     {
         if (str == null) {
-            ch2 = null;
+            caseVariants = null;
             return (-1);
         }
-        ch2 = CaseVariants(ch);
-        return (ch2 != null) ? str.IndexOfAny(ch2, startIndex, count) : str .IndexOf(ch, startIndex, count);
+        caseVariants = CaseVariants(ch);
+        return (caseVariants != null) ? str.IndexOfAny(caseVariants, startIndex, count) : str .IndexOf(ch, startIndex, count);
     }
 
     /// <summary>
